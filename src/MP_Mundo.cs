@@ -1,0 +1,337 @@
+using System;
+using GoogleNetwork;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MP_Mundo : MonoBehaviour
+{
+    public static float tempoUltimaMsg;
+
+    private float lastSend;
+
+	private string msgEnviar = string.Empty;
+
+	public static string result = string.Empty;
+
+	private int estado;
+
+	public Transform jogador1;
+
+	public Transform jogador2;
+
+	private bool iniciados;
+
+	private float tempoIniciar;
+
+	private float sendRate = 0.05f;
+
+	private void Awake()
+	{
+		// In single player the component removes itself, so none of the sync code below runs.
+		if (!Estatico.multiplayer)
+		{
+			UnityEngine.Object.Destroy(base.gameObject.GetComponent("MP_Mundo"));
+		}
+	}
+
+	private void Start()
+	{
+		this.tempoIniciar = 5f;
+		// Publishes both player objects through Estatico.
+		Estatico.jogador1 = jogador1.gameObject;
+		Estatico.jogador2 = jogador2.gameObject;
+		// Clears any message left over from an earlier match so the handshake starts from scratch.
+		MP_Mundo.result = string.Empty;
+        tempoUltimaMsg = 0;
+	}
+
+	private void Update()
+	{
+        if (!Estatico.conectado)
+        {
+            SceneManager.LoadScene("GameOver");
+        }
+
+        // Throttles everything below to one pass per sendRate (0.05 s, about 20 per second);
+        // frames in between return early, so the timers below advance by only one frame's
+        // deltaTime per pass.
+        if (this.lastSend + this.sendRate < Time.time)
+		{
+			this.lastSend = Time.time;
+		}
+		else
+		{
+			return;
+		}
+        if (this.estado == 0)
+		{
+			if (this.iniciados == false)
+			{
+				if (Estatico.jogador == 1)
+				{
+					if (MP_Mundo.result == string.Empty)
+					{
+						int indiceModelo = Estatico.indiceModelo;
+                        int indiceTexturas = Estatico.indiceTexturas;
+                        NetworkManager.singleton.SendNetworkMessage(indiceModelo.ToString() + ";" + indiceTexturas.ToString(), true);
+                        Debug.Log("Mensagem enviada (Indice e Modelo)");
+					}
+					else
+					{
+                        Debug.Log("Mensagem recebida");
+                        string[] array = MP_Mundo.result.Split(new char[]
+						{
+							';'
+						});
+                        Debug.Log("Organizando e enviando dados para script montar player");
+                        this.jogador2.GetComponent<EscolherGato>().MontarPlayers(int.Parse(array[0]), int.Parse(array[1]));
+                        NetworkManager.singleton.SendNetworkMessage("montado", true);
+                        Debug.Log("Mensagem enviada (montado)");
+                        this.iniciados = true;
+					}
+				}
+				// Player 2 replies only after receiving player 1's model and texture pair, so the
+				// exchange is always started by player 1's repeated sends.
+				if (Estatico.jogador == 2 & MP_Mundo.result != string.Empty)
+				{
+					Debug.Log("Mensagem recebida");
+					string[] array2 = MP_Mundo.result.Split(new char[]
+					{
+						';'
+					});
+                    Debug.Log("Organizando e enviando dados para script montar player");
+					((EscolherGato)this.jogador1.GetComponent(typeof(EscolherGato))).MontarPlayers(int.Parse(array2[0]), int.Parse(array2[1]));
+					int indiceModelo2 = Estatico.indiceModelo;
+					int indiceTexturas2 = Estatico.indiceTexturas;
+					NetworkManager.singleton.SendNetworkMessage(indiceModelo2.ToString() + ";" + indiceTexturas2.ToString(), true);
+                    Debug.Log("Mensagem enviada (Indice e Modelo)");
+					this.iniciados = true;
+					// Cleared so the next non-empty result is taken as player 1's "montado" reply
+					// rather than the same pair again.
+					MP_Mundo.result = string.Empty;
+					Debug.Log("Aguardando mensagem do jogador1 (montado)");
+				}
+			}
+			else
+			{
+				// Player 2's countdown runs only while a message is held in result; tempoIniciar
+				// starts at 5, but it drops by one pass's deltaTime per throttled pass, not per
+				// second of real time.
+				if (Estatico.jogador == 2 && MP_Mundo.result != string.Empty)
+				{
+					MenuInterno.player2Aguardando = true;
+					this.tempoIniciar -= 1f * Time.deltaTime;
+					if (this.tempoIniciar <= 0f)
+					{
+						MenuInterno.player2Aguardando = false;
+						this.estado = 1;
+						Estatico.pausado = false;
+                        Debug.Log("Estado 1, Pause off");
+                    }
+                    Debug.Log("Mensagem recebida(Montado), mudando estado e despausando");
+                }
+				// Player 1 unpauses on the first throttled pass after sending "montado", with no
+				// countdown and no acknowledgement from player 2.
+				if (Estatico.jogador == 1)
+				{
+					Debug.Log("Bool da msg enviada (montado) ativado, mudando estado e despausando");
+					this.estado = 1;
+					Estatico.pausado = false;
+                    Debug.Log("Estado 1, Pause off");
+                }
+            }
+		}
+        if (this.estado == 1)
+        {
+            // Watchdog: NetworkListener resets tempoUltimaMsg to 0 on every message, so about 20 s
+            // without one leaves the room and, via conectado, loads the GameOver scene.
+            if (tempoUltimaMsg < 20f)
+            {
+                tempoUltimaMsg += 1f * Time.deltaTime;
+            }
+            else
+            {
+                NetworkManager.singleton.LeaveTheRoom();
+                Estatico.conectado = false;
+            }
+            this.msgEnviar = string.Empty;
+            if (Estatico.jogador == 1)
+            {
+                if (!PontuacaoControle.gameover)
+                {
+                    this.msgEnviar = string.Empty;
+                    // Player 1's message has five fields: animation
+                    // key;position;rotation;running;special. Player 2's has only four, so the
+                    // special index 4 is read only on player 2's side.
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().animacaoChave + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.position + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.rotation + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().correndo + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().especial + ";";
+
+                    NetworkManager.singleton.SendNetworkMessage(this.msgEnviar, false);
+                }
+                // "ok" is skipped as a state message; anything else that is not GameOver must
+                // follow the field layout parsed below.
+                if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
+                {
+                    string[] array3 = MP_Mundo.result.Split(new char[]
+                    {
+                        ';'
+                    });
+                    if (array3[0] != "GameOver")
+                    {
+                        this.jogador2.GetComponent<Animador_MP>().animacaoChave = int.Parse(array3[0]);
+                        this.jogador2.GetComponent<Animador_MP>().correndo = bool.Parse(array3[3]);
+                        // Vector3.ToString gives "(x, y, z)", so the text between the brackets is
+                        // split on commas, for example "(1.0, 2.0, 3.0)" becomes 1, 2, 3.
+                        string[] array5 = array3[1].Split(new char[]
+                        {
+                            '('
+                        });
+                        string[] array6 = array5[1].Split(new char[]
+                        {
+                            ')'
+                        });
+                        string[] array7 = array6[0].Split(new char[]
+                        {
+                            ','
+                        });
+
+                        float x = float.Parse(array7[0]);
+                        float y = float.Parse(array7[1]);
+                        float z = float.Parse(array7[2]);
+
+                        this.jogador2.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x, y, z);
+                        
+                        // Quaternion.ToString gives "(x, y, z, w)", so this part carries four
+                        // components.
+                        string[] array9 = array3[2].Split(new char[]
+                        {
+                            '('
+                        });
+                        string[] array10 = array9[1].Split(new char[]
+                        {
+                            ')'
+                        });
+                        string[] array11 = array10[0].Split(new char[]
+                        {
+                            ','
+                        });
+
+                        float x2 = float.Parse(array11[0]);
+                        float y2 = float.Parse(array11[1]);
+                        float z2 = float.Parse(array11[2]);
+                        float w2 = float.Parse(array11[3]);
+                        
+                        this.jogador2.GetComponent<PlayerPosicao>().pPosition.rotation = new Quaternion(x2, y2, z2, w2);
+                    }
+                    else
+                    {
+                        // Player 2 answers a GameOver with "GameOver;" plus its time, and player 1
+                        // uses that time for the end screen.
+                        Estatico.tempo = float.Parse(array3[1]);
+                        Estatico.gameOver();
+                    }
+                }
+            }
+            if (Estatico.jogador == 2)
+            {
+                if (!PontuacaoControle.gameover)
+                {
+                    this.msgEnviar = string.Empty;
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<controleMovimento>().animacaoChave + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.position + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.rotation + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<controleMovimento>().correndo + ";";
+                    NetworkManager.singleton.SendNetworkMessage(this.msgEnviar, false);
+                }
+                if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
+                {
+                    string[] array12 = MP_Mundo.result.Split(new char[]
+                    {
+                        ';'
+                    });
+                    if (array12[0] != "GameOver")
+                    {
+                        this.jogador1.GetComponent<Animador_MP>().animacaoChave = int.Parse(array12[0]);
+                        this.jogador1.GetComponent<Animador_MP>().correndo = bool.Parse(array12[3]);
+                        this.jogador1.GetComponent<Animador_MP>().especial = bool.Parse(array12[4]);
+                        string[] array14 = array12[1].Split(new char[]
+                        {
+                            '('
+                        });
+                        string[] array15 = array14[1].Split(new char[]
+                        {
+                            ')'
+                        });
+                        string[] array16 = array15[0].Split(new char[]
+                        {
+                            ','
+                        });
+                        
+                        float x3 = float.Parse(array16[0]);
+                        float y3 = float.Parse(array16[1]);
+                        float z3 = float.Parse(array16[2]);
+                        
+                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x3, y3, z3);
+                        
+                        string[] array18 = array12[2].Split(new char[]
+                        {
+                            '('
+                        });
+                        string[] array19 = array18[1].Split(new char[]
+                        {
+                            ')'
+                        });
+                        string[] array20 = array19[0].Split(new char[]
+                        {
+                            ','
+                        });
+                       
+                        float x4 = float.Parse(array20[0]);
+                        float y4 = float.Parse(array20[1]);
+                        float z4 = float.Parse(array20[2]);
+                        float w4 = float.Parse(array20[3]);
+                        
+                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.rotation = new Quaternion(x4, y4, z4, w4);
+                    }
+                    else
+                    {
+                        // In a GameOver from player 1, true means player 1 is the winner, so
+                        // player 2 records a loss. MenuInterno sends false when player 1 quits.
+                        PontuacaoControle.gameover = true;
+                        bool flag = bool.Parse(array12[1]);
+                        if (flag)
+                        {
+                            Estatico.vencedor = false;
+                        }
+                        else
+                        {
+                            Estatico.vencedor = true;
+                        }
+                        // Echoed back with this side's time so player 1 also ends the match and
+                        // shows the same time.
+                        NetworkManager.singleton.SendNetworkMessage("GameOver;" + Estatico.tempo, true);
+                        Estatico.gameOver();
+                    }
+                }
+            }
+        }
+    }
+
+	private void OnGUI()
+	{
+        if (this.iniciados == true && this.estado == 0)
+        {
+            GUI.skin = Estatico.guiSkin;
+
+            Estatico.guiSkin.label.fontSize = Screen.width / 12;
+
+            // The float countdown is truncated for display, so 4.9 shows as 4.
+            int num = (int)this.tempoIniciar;
+            num = Mathf.Clamp(num, 0, 6);
+            GUI.Label(new Rect(0, 0, Screen.width, Screen.height), num.ToString());
+        }
+	}
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+
+public class NewMenu : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject initialMenu_Panel;
+
+	[SerializeField]
+	private GameObject characterSelectorMenu_Panel;
+
+	[SerializeField]
+	private GameObject mapSelectorMenu_Panel;
+
+	[SerializeField]
+	private GameObject waitingMenu_Panel;
+
+	public void ShowInitialMenu()
+	{
+		this.changeActivePanel(this.initialMenu_Panel, new GameObject[]
+		{
+			this.characterSelectorMenu_Panel,
+			this.mapSelectorMenu_Panel,
+			this.waitingMenu_Panel
+		});
+		this.ShowHideModelo(false);
+	}
+
+	public void ShowCharacterSelectorMenu()
+	{
+		this.changeActivePanel(this.characterSelectorMenu_Panel, new GameObject[]
+		{
+			this.initialMenu_Panel,
+			this.mapSelectorMenu_Panel,
+			this.waitingMenu_Panel
+		});
+		this.ShowHideModelo(true);
+	}
+
+	public void ShowMapSelectorMenu()
+	{
+		this.changeActivePanel(this.mapSelectorMenu_Panel, new GameObject[]
+		{
+			this.initialMenu_Panel,
+			this.characterSelectorMenu_Panel,
+			this.waitingMenu_Panel
+		});
+		this.ShowHideModelo(false);
+	}
+
+	public void ShowWaitingMenu()
+	{
+		this.changeActivePanel(this.waitingMenu_Panel, new GameObject[]
+		{
+			this.initialMenu_Panel,
+			this.characterSelectorMenu_Panel,
+			this.mapSelectorMenu_Panel
+		});
+		this.ShowHideModelo(false);
+	}
+
+	/// <summary>
+	/// Exactly one panel is left active: the target is shown and every other given panel is hidden.
+	/// </summary>
+	private void changeActivePanel(GameObject panelToActivate, params GameObject[] panelsToDeactivate)
+	{
+		panelToActivate.SetActive(true);
+		GameObject[] array = panelsToDeactivate;
+		for (int i = 0; i < array.Length; i++)
+		{
+			GameObject gameObject = array[i];
+			gameObject.SetActive(false);
+		}
+	}
+
+	public void ShowHideModelo(bool show)
+	{
+	}
+
+	public void SelectModelo()
+	{
+	}
+
+	public void SelectMap()
+	{
+	}
+}

@@ -1,0 +1,115 @@
+using System;
+using UnityEngine;
+
+public class Ninho_Presas : MonoBehaviour
+{
+	public UnityEngine.Object presaModelo;
+
+	private GameObject presa;
+
+	public float tempo;
+
+	public float tempoMaximo;
+
+	public float sorteio;
+
+	private int indexPontos;
+
+	private int indexFilhos;
+
+	public Transform area;
+
+	public Transform area2;
+
+	public Transform area3;
+
+	private void Start()
+	{
+		this.indexPontos = 0;
+		// Only player 1 spawns prey. Destroy takes effect at the end of the frame, so the rest of
+		// Start still runs first.
+		if (Estatico.jogador == 2)
+		{
+			UnityEngine.Object.Destroy(base.transform.gameObject);
+		}
+		// Any tempoMaximo below 1 is replaced by 90 s. The spawn delay is drawn uniformly from [0,
+		// tempoMaximo).
+		if (this.tempoMaximo < 1f)
+		{
+			this.tempoMaximo = 90f;
+		}
+		this.sorteio = UnityEngine.Random.value * this.tempoMaximo;
+		this.tempo = 0f;
+	}
+
+	private void Update()
+	{
+		// The timer runs only while no prey from this nest exists, so each nest holds at most one
+		// prey at a time.
+		if (!this.presa)
+		{
+			this.tempo += 1f * Time.deltaTime;
+		}
+		if (this.tempo >= this.sorteio)
+		{
+			this.presa = (UnityEngine.Object.Instantiate(this.presaModelo) as GameObject);
+			this.presa.GetComponent<IA_Presas>().ninho = base.transform.transform;
+			if (this.presa.GetComponent<Controle_Renderes>())
+			{
+				this.presa.GetComponent<Controle_Renderes>().area = this.area;
+				if (this.area2)
+				{
+					this.presa.GetComponent<Controle_Renderes>().area2 = this.area2;
+				}
+				if (this.area3)
+				{
+					this.presa.GetComponent<Controle_Renderes>().area3 = this.area3;
+				}
+			}
+			if (this.area2)
+			{
+				this.presa.GetComponent<Controle_Renderes>().area2 = this.area2;
+			}
+			if (this.area3)
+			{
+				this.presa.GetComponent<Controle_Renderes>().area3 = this.area3;
+			}
+			// GetComponentsInChildren includes the nest's own Transform. Two passes are used: the
+			// first counts the "Ponto" children to size the array, the second fills it in order.
+			Transform[] componentsInChildren = base.gameObject.GetComponentsInChildren<Transform>();
+			int num = 0;
+			Transform[] array = componentsInChildren;
+			for (int i = 0; i < array.Length; i++)
+			{
+				Transform transform = array[i];
+				if (transform.name == "Ponto")
+				{
+					num++;
+				}
+			}
+			Transform[] array2 = new Transform[num];
+			Transform[] array3 = componentsInChildren;
+			for (int j = 0; j < array3.Length; j++)
+			{
+				Transform transform2 = array3[j];
+				if (transform2.name == "Ponto")
+				{
+					// indexFilhos matches j because both start at 0 and step together; both
+					// counters are reset after spawning.
+					array2[this.indexPontos] = componentsInChildren[this.indexFilhos];
+					this.indexPontos++;
+				}
+				this.indexFilhos++;
+			}
+			this.presa.GetComponent<IA_Presas>().pontosDest = array2;
+			this.presa.transform.position = base.transform.position;
+			// The prey is parented only after the "Ponto" search, so it is not counted among the
+			// nest's children.
+			this.presa.transform.parent = base.transform.transform;
+			this.sorteio = UnityEngine.Random.value * this.tempoMaximo;
+			this.tempo = 0f;
+			this.indexPontos = 0;
+			this.indexFilhos = 0;
+		}
+	}
+}
