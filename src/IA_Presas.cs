@@ -125,7 +125,7 @@ public class IA_Presas : MonoBehaviour {
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
             // Prey only flees if the cat is within 60 degrees of its facing, not in the special
             // state, and in clear sight.
-            if (angRotacao < 60.0f && controlePlayer.GetComponent<controleMovimento>().estado != (int)controleMovimento.estado.especial && !pontoVisao)
+            if (angRotacao < 60.0f && !controlePlayer.GetComponent<controleMovimento>().especial && !pontoVisao)
             {
                 estadoChave = (int)estado.fugindo;
             }
@@ -151,7 +151,7 @@ public class IA_Presas : MonoBehaviour {
             Vector3 posicaoJogadorAlvo = gato.transform.position - transform.position;
             Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
-            if (angRotacao < 60.0f && controlePlayer.GetComponent<controleMovimento>().estado != (int)controleMovimento.estado.especial && !pontoVisao)
+            if (angRotacao < 60.0f && !controlePlayer.GetComponent<controleMovimento>().especial && !pontoVisao)
             {
                 estadoChave = (int)estado.fugindo;
             }
@@ -175,7 +175,7 @@ public class IA_Presas : MonoBehaviour {
             Vector3 posicaoJogadorAlvo = gato2.transform.position - transform.position;
             Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
-            if (angRotacao < 60.0f && controlePlayer2.GetComponent<Animador_MP>().animacaoChave != (int)Animador_MP.chaveAnimacao.gatoEspecial && !pontoVisao2)
+            if (angRotacao < 60.0f && !controlePlayer2.GetComponent<Animador_MP>().especial && !pontoVisao2)
             {
                 estadoChave = (int)estado.fugindo;
 

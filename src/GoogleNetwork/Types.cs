@@ -19,4 +19,22 @@ namespace GoogleNetwork
 
 	[Serializable]
 	public class NetworkStateEvent : UnityEvent<NetworkState> {}
+
+	public enum NetworkState
+	{
+		Disconnected,
+		Connected,
+		WaintingForPlayers
+	}
+
+	/// <summary>
+	/// The plain message comes first, so a NetworkData left at the default is a plain message.
+	/// </summary>
+	public enum MessageType
+	{
+		Message,
+		InstantiateGO,
+		DestroyGO,
+		NetworkBehaviourMessage
+	}
 }
