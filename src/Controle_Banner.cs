@@ -10,6 +10,7 @@ public class Controle_Banner : MonoBehaviour {
 		if (Estatico.propaganda == false) {
 			cena = Application.loadedLevel;
 			Estatico.propaganda = true;
+			Estatico.publicidade = new Publicidade(intersticialId);
 		}
 	}
 }

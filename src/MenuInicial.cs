@@ -277,6 +277,9 @@ public class MenuInicial : MonoBehaviour
                     // Called even in single player. Whatever happens when no room is open is left
                     // to NetworkManager.
                     GoogleNetwork.NetworkManager.singleton.LeaveTheRoom();
+                    // Leaves this OnGUI, so the Escape that came back here does not reach the main
+                    // screen's quit below in the same frame.
+                    GUIUtility.ExitGUI();
                 }
 
                 GUILayout.EndHorizontal();

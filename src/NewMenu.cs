@@ -72,15 +72,31 @@ public class NewMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shown, the chosen model with its skin; hidden, every model's renderer off, as MenuInicial does.
+	/// </summary>
 	public void ShowHideModelo(bool show)
 	{
+		if (show)
+		{
+			GetComponent<EscolherModelo>().escolher(Estatico.indiceModelo, Estatico.indiceTexturas);
+		}
+		else
+		{
+			foreach (GameObject modelo in GetComponent<EscolherModelo>().modelos)
+			{
+				modelo.GetComponent<Renderer>().enabled = false;
+			}
+		}
 	}
 
 	public void SelectModelo()
 	{
+		this.ShowMapSelectorMenu();
 	}
 
 	public void SelectMap()
 	{
+		this.ShowWaitingMenu();
 	}
 }

@@ -24,13 +24,13 @@ public static class Inicio
 			fila.CompleteAdding();
 		}) { IsBackground = true };
 		leitor.Start();
+		Preparar();
 		Executar(fila, Console.Out, true);
 	}
 
-	/// <summary>Sets up the engine with the game's scenes and asks for "Menu".</summary>
+	/// <summary>Registers the game's scenes and asks for "Menu".</summary>
 	public static void Preparar()
 	{
-		Engine.Reset();
 		Cenas.Registrar();
 		Application.LoadLevel("Menu");
 	}
@@ -41,7 +41,6 @@ public static class Inicio
 	/// </summary>
 	public static void Executar(BlockingCollection<string> comandos, TextWriter saida, bool tempoReal)
 	{
-		Preparar();
 		bool sair = false;
 		Engine.Quit += () => sair = true;
 		int esperar = 0;
