@@ -131,6 +131,8 @@ public class IA_cao : MonoBehaviour {
         if(tempoUltimoSono > 240)
         {
             pDestino = casinha;
+            // Heads there now, so hasPath below is about the kennel and not the last destination.
+            agent.SetDestination(pDestino.position);
             // While walking to the kennel the sleep duration is re-rolled every frame, so the last
             // roll before arrival counts; for example a roll of 30 is clamped up to 50.
             if (!agent.hasPath)
@@ -160,6 +162,7 @@ public class IA_cao : MonoBehaviour {
 
 	private void Comendo(){
 		pDestino = tijelaComida;
+		agent.SetDestination(pDestino.position);
 		if(!agent.hasPath){
 			animacaoChave = (int)animacao.comendo;
 			tempoEstado -= 1 * Time.deltaTime;
