@@ -229,8 +229,18 @@ public class MP_Mundo : MonoBehaviour
                     else
                     {
                         // Player 2 answers a GameOver with "GameOver;" plus its time, and player 1
-                        // uses that time for the end screen.
-                        Estatico.tempo = float.Parse(array3[1]);
+                        // uses that time for the end screen. Player 2's own quit sends
+                        // "GameOver;True" instead: true means player 1 is the winner.
+                        bool vencedor1;
+                        if (bool.TryParse(array3[1], out vencedor1))
+                        {
+                            PontuacaoControle.gameover = true;
+                            Estatico.vencedor = vencedor1;
+                        }
+                        else
+                        {
+                            Estatico.tempo = float.Parse(array3[1]);
+                        }
                         Estatico.gameOver();
                     }
                 }

@@ -136,7 +136,8 @@ public static partial class Cenas
 
 	/// <summary>
 	/// MP1 (jogador 1 is the local rig) or MP2 (jogador 2 is): the local rig, named "Player", and
-	/// the connected rig whose body follows the other player.
+	/// the connected rig whose body follows the other player. The raccoon starts at the origin, the
+	/// dog 8 behind it.
 	/// </summary>
 	private static GameObject Jogadores(string nome, int local)
 	{
@@ -147,7 +148,7 @@ public static partial class Cenas
 		Texture[] pelos = Texturas("pelo", 2);
 
 		GameObject rig = Objeto("Player", raiz.transform, "Controle");
-		GameObject corpo = Objeto("Corpo", rig.transform, "Player");
+		GameObject corpo = Em(Objeto("Corpo", rig.transform, "Player"), 0f, 0f, local == 1 ? 0f : -8f);
 		EscolherGato gato = rig.AddComponent<EscolherGato>();
 		controleMovimento movimento = rig.AddComponent<controleMovimento>();
 		rig.AddComponent<GanharPonto>();
@@ -173,7 +174,7 @@ public static partial class Cenas
 		movimento.tempoEsperaEsp = 15;
 
 		GameObject conectado = Objeto("PlayerConectado", raiz.transform);
-		GameObject corpoConectado = Em(Objeto("CorpoConectado", conectado.transform), 0f, 0f, 10f);
+		GameObject corpoConectado = Em(Objeto("CorpoConectado", conectado.transform), 0f, 0f, local == 1 ? -8f : 0f);
 		EscolherGato gatoConectado = conectado.AddComponent<EscolherGato>();
 		Animador_MP animador = conectado.AddComponent<Animador_MP>();
 		animador.materialPlayConect = Material("Conectado");

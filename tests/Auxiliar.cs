@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Globalization;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +31,8 @@ public static class Auxiliar
 				}
 			}
 		}
+		GooglePlayGames.PlayGamesPlatform.Instance.RealTime.LeaveRoom();
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		foreach (KeyValuePair<FieldInfo, object> par in inicial) par.Key.SetValue(null, par.Value);
 		Engine.Reset();
 	}
@@ -75,4 +78,90 @@ public static class Partida
 	public static string Tela() { return Inicio.Tela(); }
 
 	public static T Achar<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	public static Transform Corpo() { return GameObject.FindGameObjectWithTag("Player").transform; }
+	public static controleMovimento Movimento() { return GameObject.FindGameObjectWithTag("Controle").GetComponent<controleMovimento>(); }
+
+	public static string Numero(float valor) { return valor.ToString("F3", CultureInfo.InvariantCulture); }
+
+	/// <summary>One frame of joystick that turns the cat toward a point and walks there.</summary>
+	public static void Guiar(Vector3 alvo)
+	{
+		Transform corpo = Corpo();
+		Vector3 caminho = alvo - corpo.position;
+		Vector3 frente = corpo.rotation * Vector3.forward;
+		float angulo = (float)Math.Atan2(frente.z * caminho.x - frente.x * caminho.z, frente.x * caminho.x + frente.z * caminho.z) * Mathf.Rad2Deg;
+		float x = Mathf.Clamp(angulo / 30f, -1f, 1f);
+		Partida.Mais("stick " + Numero(x) + " " + (Math.Abs(angulo) < 25f ? "0.6" : "0.05"));
+	}
+
+	/// <summary>Hunts the prey with boosts until the round ends or the time runs out.</summary>
+	public static void Cacar(float segundos)
+	{
+		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa"); quadro++)
+		{
+			IA_Presas presa = Partida.Achar<IA_Presas>();
+			if (presa == null) Guiar(new Vector3(0f, 0f, 3f));
+			else
+			{
+				if (!Movimento().especial) Partida.Mais("key A");
+				Guiar(presa.transform.position);
+			}
+		}
+	}
+}
+
+/// <summary>The other player: a second process of the start, on the same room port, fed typed commands.</summary>
+public sealed class OutroJogador : IDisposable
+{
+	private static int porta = 47300 + Environment.ProcessId % 500 * 20;
+	private readonly System.Diagnostics.Process processo;
+	private readonly System.Text.StringBuilder saida = new System.Text.StringBuilder();
+	private bool fechado;
+
+	/// <summary>A fresh room port for this process and the other.</summary>
+	public static void NovaSala() { Environment.SetEnvironmentVariable("ROOM_PORT", (++porta).ToString()); }
+
+	public OutroJogador(params string[] comandos)
+	{
+		var inicio = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + typeof(Inicio).Assembly.Location + "\"")
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+		};
+		processo = System.Diagnostics.Process.Start(inicio);
+		processo.OutputDataReceived += (s, e) => { lock (saida) saida.AppendLine(e.Data); };
+		processo.ErrorDataReceived += (s, e) => { };
+		processo.BeginOutputReadLine();
+		processo.BeginErrorReadLine();
+		Digitar(comandos);
+	}
+
+	public void Digitar(params string[] comandos)
+	{
+		foreach (string comando in comandos) processo.StandardInput.WriteLine(comando);
+		processo.StandardInput.Flush();
+	}
+
+	public string Saida { get { lock (saida) return saida.ToString(); } }
+
+	/// <summary>Runs this side's frames at real time until the condition holds or the time is up.</summary>
+	public static bool Ate(Func<bool> condicao, float segundos)
+	{
+		var relogio = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicao())
+		{
+			if (relogio.Elapsed.TotalSeconds > segundos) return false;
+			Engine.Frame();
+			System.Threading.Thread.Sleep(33);
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		if (fechado) return;
+		fechado = true;
+		if (!processo.HasExited) processo.Kill(true);
+		processo.Dispose();
+	}
 }

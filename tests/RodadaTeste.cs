@@ -16,36 +16,9 @@ public class RodadaTeste
 		Assert.Equal("Mapa" + mapa, Engine.ActiveSceneName);
 	}
 
-	private static Transform Corpo() { return GameObject.FindGameObjectWithTag("Player").transform; }
-	private static controleMovimento Movimento() { return GameObject.FindGameObjectWithTag("Controle").GetComponent<controleMovimento>(); }
-
-	private static string Numero(float valor) { return valor.ToString("F3", CultureInfo.InvariantCulture); }
-
-	/// <summary>One frame of joystick that turns the cat toward a point and walks there.</summary>
-	private static void Guiar(Vector3 alvo)
-	{
-		Transform corpo = Corpo();
-		Vector3 caminho = alvo - corpo.position;
-		Vector3 frente = corpo.rotation * Vector3.forward;
-		float angulo = (float)Math.Atan2(frente.z * caminho.x - frente.x * caminho.z, frente.x * caminho.x + frente.z * caminho.z) * Mathf.Rad2Deg;
-		float x = Mathf.Clamp(angulo / 30f, -1f, 1f);
-		Partida.Mais("stick " + Numero(x) + " " + (Math.Abs(angulo) < 25f ? "0.6" : "0.05"));
-	}
-
-	/// <summary>Hunts the prey with boosts until the round ends or the time runs out.</summary>
-	private static void Cacar(float segundos)
-	{
-		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa"); quadro++)
-		{
-			IA_Presas presa = Partida.Achar<IA_Presas>();
-			if (presa == null) Guiar(new Vector3(0f, 0f, 3f));
-			else
-			{
-				if (!Movimento().especial) Partida.Mais("key A");
-				Guiar(presa.transform.position);
-			}
-		}
-	}
+	private static Transform Corpo() { return Partida.Corpo(); }
+	private static controleMovimento Movimento() { return Partida.Movimento(); }
+	private static void Cacar(float segundos) { Partida.Cacar(segundos); }
 
 	[Fact]
 	public void RodadaGanhaAbreOMapa2EVoltaAoMenu()

@@ -1,6 +1,14 @@
 // Stand-in for the Google Play Games plug-in's real-time multiplayer, not the service itself: a
-// two-player room over loopback (see shared/design.md).
+// two-player room over loopback. The first player to ask listens (host, listed first), the second
+// connects; messages are length-prefixed bytes, handed to the listener on the engine's main thread.
+// Settings: ROOM_HOST (default 127.0.0.1) and ROOM_PORT (default 47100).
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
 
 namespace GooglePlayGames.BasicApi.Multiplayer
 {
@@ -37,13 +45,159 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
     internal class RealTimeClient : IRealTimeMultiplayerClient
     {
-        public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) { }
-        public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) { }
-        public bool IsRoomConnected() { return false; }
-        public void LeaveRoom() { }
-        public Participant GetSelf() { return null; }
-        public List<Participant> GetConnectedParticipants() { return new List<Participant>(); }
-        public void SendMessageToAll(bool reliable, byte[] data) { }
+        public const string HostId = "p1", GuestId = "p2";
+
+        private readonly PlayGamesPlatform platform;
+        private readonly object writing = new object();
+        private RealTimeMultiplayerListener listener;
+        private TcpListener server;
+        private TcpClient link;
+        private Stream stream;
+        private string self = HostId, other = GuestId;
+        private volatile bool connected;
+
+        internal RealTimeClient(PlayGamesPlatform platform) { this.platform = platform; }
+        private void Post(Action e) { platform.Post(e); }
+
+        private static IPEndPoint Address()
+        {
+            string host = Environment.GetEnvironmentVariable("ROOM_HOST") ?? "127.0.0.1";
+            string port = Environment.GetEnvironmentVariable("ROOM_PORT") ?? "47100";
+            return new IPEndPoint(IPAddress.Parse(host), int.Parse(port));
+        }
+
+        public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
+        {
+            this.listener = listener;
+            platform.Ready();
+            self = HostId;
+            other = GuestId;
+            IPEndPoint address = Address();
+            for (int attempt = 0; attempt < 3 && !connected && server == null; attempt++)
+            {
+                try
+                {
+                    var client = new TcpClient();
+                    client.Connect(address);
+                    self = GuestId;
+                    other = HostId;
+                    Open(client);
+                }
+                catch (SocketException)
+                {
+                    try { Listen(address); }
+                    catch (SocketException) { server = null; }
+                }
+            }
+            if (!connected && server == null) Post(() => listener.OnRoomConnected(false));
+        }
+
+        public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
+        {
+            CreateQuickGame(minOpponents, maxOpponents, variant, listener);
+        }
+
+        private void Listen(IPEndPoint address)
+        {
+            server = new TcpListener(address);
+            server.Start();
+            Post(() => listener.OnRoomSetupProgress(20f));
+            TcpListener waiting = server;
+            new Thread(() =>
+            {
+                try { Open(waiting.AcceptTcpClient()); }
+                catch (SocketException) { }
+                catch (ObjectDisposedException) { }
+                finally { waiting.Stop(); }
+            }) { IsBackground = true }.Start();
+        }
+
+        private void Open(TcpClient client)
+        {
+            client.NoDelay = true;
+            link = client;
+            stream = client.GetStream();
+            connected = true;
+            Post(() =>
+            {
+                listener.OnPeersConnected(new[] { other });
+                listener.OnRoomConnected(true);
+            });
+            Stream reading = stream;
+            new Thread(() => Read(reading)) { IsBackground = true }.Start();
+        }
+
+        private void Read(Stream reading)
+        {
+            var length = new byte[4];
+            try
+            {
+                while (Fill(reading, length))
+                {
+                    var data = new byte[BitConverter.ToInt32(length, 0)];
+                    if (!Fill(reading, data)) break;
+                    Post(() => listener.OnRealTimeMessageReceived(true, other, data));
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+            if (reading != stream || !connected) return;
+            connected = false;
+            Post(() =>
+            {
+                listener.OnPeersDisconnected(new[] { other });
+                listener.OnParticipantLeft(new Participant(other));
+            });
+        }
+
+        private static bool Fill(Stream reading, byte[] buffer)
+        {
+            for (int read = 0, n; read < buffer.Length; read += n)
+            {
+                n = reading.Read(buffer, read, buffer.Length - read);
+                if (n == 0) return false;
+            }
+            return true;
+        }
+
+        /// <summary>Closes the link; the other player learns it from the closed connection.</summary>
+        public void LeaveRoom()
+        {
+            bool wasConnected = connected;
+            connected = false;
+            if (server != null) { server.Stop(); server = null; }
+            if (link != null)
+            {
+                try { link.Client.Shutdown(SocketShutdown.Send); } catch (SocketException) { } catch (ObjectDisposedException) { }
+                link.Close();
+                link = null;
+            }
+            if (wasConnected && listener != null) Post(() => listener.OnLeftRoom());
+        }
+
+        public bool IsRoomConnected() { return connected; }
+        public Participant GetSelf() { return new Participant(self); }
+
+        public List<Participant> GetConnectedParticipants()
+        {
+            return connected ? new List<Participant> { new Participant(HostId), new Participant(GuestId) } : new List<Participant>();
+        }
+
+        public void SendMessageToAll(bool reliable, byte[] data)
+        {
+            if (!connected) return;
+            try
+            {
+                lock (writing)
+                {
+                    stream.Write(BitConverter.GetBytes(data.Length), 0, 4);
+                    stream.Write(data, 0, data.Length);
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+        }
+
         public void ShowWaitingRoomUI() { }
     }
 }

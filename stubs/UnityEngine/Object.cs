@@ -11,6 +11,7 @@ namespace UnityEngine
         private static int counter;
         private readonly int id = ++counter;
         internal bool destroyed;
+        internal bool dying;
         private string objectName = string.Empty;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }

@@ -1,0 +1,143 @@
+using GoogleNetwork;
+using UnityEngine;
+using Xunit;
+
+/// <summary>2 Players between this process and a second process of the start, over the room stand-in.</summary>
+public class DoisJogadoresTeste
+{
+	private const string Dono = "[Label] BODDY";
+
+	/// <summary>This side asks first and hosts; the other joins as the dog and says Ok.</summary>
+	private static OutroJogador Entrar()
+	{
+		OutroJogador.NovaSala();
+		Partida.Jogar("wait 8", "click 2 Players");
+		var outro = new OutroJogador("wait 8.5", "click 2 Players", "wait 1.5", "click Ok");
+		Assert.True(OutroJogador.Ate(() => Estatico.conectado, 30f));
+		return outro;
+	}
+
+	/// <summary>Lobby to match: map 1 picked here, Start sent, both in Mapa1 and playing.</summary>
+	private static OutroJogador Partida1()
+	{
+		OutroJogador outro = Entrar();
+		Partida.Mais("click Select", "click 1", "wait 0.03");
+		Estatico.conectado = false;
+		Partida.Mais("wait 0.03");
+		Assert.Contains("[Button 1] Start (off)", Partida.Tela());
+		Estatico.conectado = true;
+		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Button 1] Ok"), 20f));
+		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon"), 20f));
+		Partida.Mais("click Start");
+		Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "Mapa1" && !Estatico.pausado, 20f));
+		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] 0") && outro.Saida.TrimEnd().EndsWith("== Mapa1 ==\n  [Button 1] MENU"), 20f));
+		return outro;
+	}
+
+	[Fact]
+	public void DoisJogadoresDonoEhGuaxinimOutroEhCaoEVoltarSaiDaSala()
+	{
+		using (OutroJogador outro = Entrar())
+		{
+			Assert.True(NetworkManager.IsHost);
+			Assert.Equal("p1", NetworkManager.ServerID);
+			Assert.Equal(NetworkState.Connected, NetworkManager.GetNetworkState);
+			Partida.Mais("wait 0.1");
+			Assert.Contains(Dono, Partida.Tela());
+			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon start the game..."), 20f));
+			Assert.Contains("[Button 1] Ok", outro.Saida);
+
+			Partida.Mais("click Back", "wait 0.1");
+			Assert.Equal(0, Partida.Achar<MenuInicial>().menuIndex);
+			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
+			Assert.Equal(NetworkState.Disconnected, NetworkManager.GetNetworkState);
+		}
+	}
+
+	[Fact]
+	public void CaoDemoFazODonoJogarOMapa1ComAviso()
+	{
+		OutroJogador.NovaSala();
+		using (var dono = new OutroJogador("wait 8", "click 2 Players", "wait 3", "click Select", "wait 0.5", "click 1", "wait 3", "click Start"))
+		{
+			Partida.Jogar("wait 8");
+			Partida.Achar<MenuInicial>().demoVersion = true;
+			OutroJogador.Ate(() => false, 10f);
+			Partida.Mais("click 2 Players");
+			Assert.True(OutroJogador.Ate(() => Estatico.conectado, 20f));
+			Partida.Mais("wait 0.1", "click Ok");
+			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "Mapa1", 20f));
+			Assert.Equal(2, Estatico.jogador);
+			Assert.True(OutroJogador.Ate(() => dono.Saida.Contains("You are play against a player with the Demo version"), 20f));
+		}
+	}
+
+	[Fact]
+	public void EntradaRecusadaVoltaAoMenu()
+	{
+		OutroJogador.NovaSala();
+		Partida.Jogar("wait 8");
+		GooglePlayGames.PlayGamesPlatform.signInFails = true;
+		Partida.Mais("click 2 Players", "wait 0.1");
+		Assert.Equal(0, Partida.Achar<MenuInicial>().menuIndex);
+		Assert.False(Estatico.conectado);
+		Assert.Contains("[Button 2] 2 Players", Partida.Tela());
+	}
+
+	[Fact]
+	public void PartidaSincronizaEGanhaNaMeta()
+	{
+		using (OutroJogador outro = Partida1())
+		{
+			Assert.Equal(1, Estatico.jogador);
+			Assert.Equal("Cao1(Clone)", GameObject.FindGameObjectWithTag("PlayerConectado").name);
+			Assert.Null(Partida.Achar<IA_cao>());
+			Transform cao = Estatico.jogador2.GetComponent<PlayerPosicao>().pPosition;
+			outro.Digitar("stick 0 1", "wait 1", "stick 0 0");
+			Assert.True(OutroJogador.Ate(() => cao.position.z > -6f, 10f));
+
+			Partida.Cacar(300f);
+			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
+			Partida.Mais("wait 0.1");
+			Assert.Contains("[Label] WIN!!!", Partida.Tela());
+			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
+			Assert.Equal(Estatico.pontos + 2, PlayerPrefs.GetInt("Pontuacao"));
+
+			Partida.Mais("click Menu", "wait 0.2");
+			Assert.Equal("Menu", Engine.ActiveSceneName);
+			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
+			int fim = outro.Saida.LastIndexOf("Loser!!!");
+			Assert.True(OutroJogador.Ate(() => outro.Saida.IndexOf("== Menu ==", fim) > 0, 10f));
+		}
+	}
+
+	[Fact]
+	public void CaoDesisteEGuaxinimGanha()
+	{
+		using (OutroJogador outro = Partida1())
+		{
+			outro.Digitar("click MENU", "wait 0.2", "click Yes!");
+			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
+			Partida.Mais("wait 0.1");
+			Assert.Contains("[Label] WIN!!!", Partida.Tela());
+			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
+		}
+	}
+
+	// The watchdog adds one frame's time per 0.05 s pass, which comes every second frame here, so
+	// its 20 count takes about 40 s of game time.
+	[Fact]
+	public void SemMensagensOVigiaDesconecta()
+	{
+		using (OutroJogador outro = Partida1())
+		{
+			outro.Dispose();
+			Partida.Mais("wait 39");
+			Assert.Equal("Mapa1", Engine.ActiveSceneName);
+			Partida.Mais("wait 2");
+			Assert.Equal("GameOver", Engine.ActiveSceneName);
+			Partida.Mais("wait 0.1");
+			Assert.Contains("[Label] Disconnected!!!", Partida.Tela());
+		}
+	}
+}
