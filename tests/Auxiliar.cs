@@ -165,3 +165,101 @@ public sealed class OutroJogador : IDisposable
 		processo.Dispose();
 	}
 }
+
+/// <summary>
+/// A raw player on the room stand-in: length-prefixed bytes made and read by GoogleNetwork's own
+/// Serializer and NetworkData. It hosts (listens first, "p1") or joins ("p2").
+/// </summary>
+public sealed class ParDaSala : IDisposable
+{
+	private System.Net.Sockets.TcpClient ligacao;
+	private readonly System.Net.Sockets.TcpListener servidor;
+	private readonly System.Collections.Concurrent.BlockingCollection<GoogleNetwork.NetworkData> chegadas = new System.Collections.Concurrent.BlockingCollection<GoogleNetwork.NetworkData>();
+
+	private static System.Net.IPEndPoint Endereco()
+	{
+		return new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, int.Parse(Environment.GetEnvironmentVariable("ROOM_PORT")));
+	}
+
+	private ParDaSala(System.Net.Sockets.TcpListener servidor) { this.servidor = servidor; }
+
+	public static ParDaSala Hospedar()
+	{
+		var servidor = new System.Net.Sockets.TcpListener(Endereco());
+		servidor.Start();
+		var par = new ParDaSala(servidor);
+		servidor.AcceptTcpClientAsync().ContinueWith(t => par.Abrir(t.Result), System.Threading.Tasks.TaskContinuationOptions.OnlyOnRanToCompletion);
+		return par;
+	}
+
+	public static ParDaSala Entrar()
+	{
+		var par = new ParDaSala(null);
+		var cliente = new System.Net.Sockets.TcpClient();
+		cliente.Connect(Endereco());
+		par.Abrir(cliente);
+		return par;
+	}
+
+	private void Abrir(System.Net.Sockets.TcpClient cliente)
+	{
+		ligacao = cliente;
+		System.Net.Sockets.NetworkStream fluxo = cliente.GetStream();
+		new System.Threading.Thread(() =>
+		{
+			try
+			{
+				var tamanho = new byte[4];
+				while (Ler(fluxo, tamanho))
+				{
+					var dados = new byte[BitConverter.ToInt32(tamanho, 0)];
+					if (!Ler(fluxo, dados)) break;
+					chegadas.Add((GoogleNetwork.NetworkData)GoogleNetwork.Serializer.Deserialize(dados));
+				}
+			}
+			catch (System.IO.IOException) { }
+			catch (ObjectDisposedException) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	private static bool Ler(System.IO.Stream fluxo, byte[] buffer)
+	{
+		for (int lidos = 0, n; lidos < buffer.Length; lidos += n)
+		{
+			n = fluxo.Read(buffer, lidos, buffer.Length - lidos);
+			if (n == 0) return false;
+		}
+		return true;
+	}
+
+	public bool Ligado { get { return ligacao != null; } }
+
+	public void Enviar(GoogleNetwork.NetworkData dados)
+	{
+		byte[] bytes = GoogleNetwork.Serializer.Serialize(dados);
+		System.Net.Sockets.NetworkStream fluxo = ligacao.GetStream();
+		fluxo.Write(BitConverter.GetBytes(bytes.Length), 0, 4);
+		fluxo.Write(bytes, 0, bytes.Length);
+	}
+
+	/// <summary>The next message that fits, running this side's frames while it waits; null after 5 s.</summary>
+	public GoogleNetwork.NetworkData Receber(Func<GoogleNetwork.NetworkData, bool> serve = null)
+	{
+		var relogio = System.Diagnostics.Stopwatch.StartNew();
+		while (relogio.Elapsed.TotalSeconds < 5)
+		{
+			if (chegadas.TryTake(out GoogleNetwork.NetworkData dados, 10))
+			{
+				if (serve == null || serve(dados)) return dados;
+			}
+			else Engine.Frame();
+		}
+		return null;
+	}
+
+	public void Dispose()
+	{
+		if (ligacao != null) ligacao.Close();
+		if (servidor != null) servidor.Stop();
+	}
+}
