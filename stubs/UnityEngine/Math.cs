@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y); }
     }
 
     [Serializable]
@@ -164,14 +163,12 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public float this[int i]
         {
             get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : i == 3 ? a : throw new IndexOutOfRangeException("Invalid Color index!"); }
             set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else if (i == 3) a = value; else throw new IndexOutOfRangeException("Invalid Color index!"); }
         }
         public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     [Serializable]
