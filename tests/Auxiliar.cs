@@ -38,15 +38,7 @@ public static class Auxiliar
 	}
 
 	/// <summary>Reads a private field, as the scene file would have set it.</summary>
-	public static T Campo<T>(object alvo, string campo)
-	{
-		for (Type tipo = alvo.GetType(); tipo != null; tipo = tipo.BaseType)
-		{
-			FieldInfo f = tipo.GetField(campo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(alvo);
-		}
-		throw new MissingFieldException(alvo.GetType().Name, campo);
-	}
+	public static T Campo<T>(object alvo, string campo) { return (T)Cenas.Campo(alvo, campo).GetValue(alvo); }
 }
 
 /// <summary>Plays the start in-process on typed commands, as fast as frames run.</summary>
@@ -72,6 +64,19 @@ public static class Partida
 		try { Inicio.Executar(fila, saida, false); }
 		finally { Console.SetOut(antes); }
 		return saida.ToString();
+	}
+
+	/// <summary>Runs this side's frames at real time until the condition holds or the time is up.</summary>
+	public static bool Ate(Func<bool> condicao, float segundos)
+	{
+		var relogio = System.Diagnostics.Stopwatch.StartNew();
+		while (!condicao())
+		{
+			if (relogio.Elapsed.TotalSeconds > segundos) return false;
+			Engine.Frame();
+			System.Threading.Thread.Sleep(33);
+		}
+		return true;
 	}
 
 	/// <summary>The controls drawn in the last frame, as the start prints them.</summary>
@@ -144,18 +149,6 @@ public sealed class OutroJogador : IDisposable
 
 	public string Saida { get { lock (saida) return saida.ToString(); } }
 
-	/// <summary>Runs this side's frames at real time until the condition holds or the time is up.</summary>
-	public static bool Ate(Func<bool> condicao, float segundos)
-	{
-		var relogio = System.Diagnostics.Stopwatch.StartNew();
-		while (!condicao())
-		{
-			if (relogio.Elapsed.TotalSeconds > segundos) return false;
-			Engine.Frame();
-			System.Threading.Thread.Sleep(33);
-		}
-		return true;
-	}
 
 	public void Dispose()
 	{

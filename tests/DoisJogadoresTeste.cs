@@ -13,7 +13,7 @@ public class DoisJogadoresTeste
 		OutroJogador.NovaSala();
 		Partida.Jogar("wait 8", "click 2 Players");
 		var outro = new OutroJogador("wait 8.5", "click 2 Players", "wait 1.5", "click Ok");
-		Assert.True(OutroJogador.Ate(() => Estatico.conectado, 30f));
+		Assert.True(Partida.Ate(() => Estatico.conectado, 30f));
 		return outro;
 	}
 
@@ -26,11 +26,11 @@ public class DoisJogadoresTeste
 		Partida.Mais("wait 0.03");
 		Assert.Contains("[Button 1] Start (off)", Partida.Tela());
 		Estatico.conectado = true;
-		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Button 1] Ok"), 20f));
-		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon"), 20f));
+		Assert.True(Partida.Ate(() => outro.Saida.Contains("[Button 1] Ok"), 20f));
+		Assert.True(Partida.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon"), 20f));
 		Partida.Mais("click Start");
-		Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "Mapa1" && !Estatico.pausado, 20f));
-		Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] 0") && outro.Saida.TrimEnd().EndsWith("== Mapa1 ==\n  [Button 1] MENU"), 20f));
+		Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "Mapa1" && !Estatico.pausado, 20f));
+		Assert.True(Partida.Ate(() => outro.Saida.Contains("[Label] 0") && outro.Saida.TrimEnd().EndsWith("== Mapa1 ==\n  [Button 1] MENU"), 20f));
 		return outro;
 	}
 
@@ -44,7 +44,7 @@ public class DoisJogadoresTeste
 			Assert.Equal(NetworkState.Connected, NetworkManager.GetNetworkState);
 			Partida.Mais("wait 0.1");
 			Assert.Contains(Dono, Partida.Tela());
-			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon start the game..."), 20f));
+			Assert.True(Partida.Ate(() => outro.Saida.Contains("Connected, waiting the Raccoon start the game..."), 20f));
 			Assert.Contains("[Button 1] Ok", outro.Saida);
 
 			Partida.Mais("click Back", "wait 0.1");
@@ -62,13 +62,13 @@ public class DoisJogadoresTeste
 		{
 			Partida.Jogar("wait 8");
 			Partida.Achar<MenuInicial>().demoVersion = true;
-			OutroJogador.Ate(() => false, 10f);
+			Partida.Ate(() => false, 10f);
 			Partida.Mais("click 2 Players");
-			Assert.True(OutroJogador.Ate(() => Estatico.conectado, 20f));
+			Assert.True(Partida.Ate(() => Estatico.conectado, 20f));
 			Partida.Mais("wait 0.1", "click Ok");
-			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "Mapa1", 20f));
+			Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "Mapa1", 20f));
 			Assert.Equal(2, Estatico.jogador);
-			Assert.True(OutroJogador.Ate(() => dono.Saida.Contains("You are play against a player with the Demo version"), 20f));
+			Assert.True(Partida.Ate(() => dono.Saida.Contains("You are play against a player with the Demo version"), 20f));
 		}
 	}
 
@@ -94,20 +94,20 @@ public class DoisJogadoresTeste
 			Assert.Null(Partida.Achar<IA_cao>());
 			Transform cao = Estatico.jogador2.GetComponent<PlayerPosicao>().pPosition;
 			outro.Digitar("stick 0 1", "wait 1", "stick 0 0");
-			Assert.True(OutroJogador.Ate(() => cao.position.z > -6f, 10f));
+			Assert.True(Partida.Ate(() => cao.position.z > -6f, 10f));
 
 			Partida.Cacar(300f);
-			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
+			Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
 			Partida.Mais("wait 0.1");
 			Assert.Contains("[Label] WIN!!!", Partida.Tela());
-			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
+			Assert.True(Partida.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
 			Assert.Equal(Estatico.pontos + 2, PlayerPrefs.GetInt("Pontuacao"));
 
 			Partida.Mais("click Menu", "wait 0.2");
 			Assert.Equal("Menu", Engine.ActiveSceneName);
 			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
 			int fim = outro.Saida.LastIndexOf("Loser!!!");
-			Assert.True(OutroJogador.Ate(() => outro.Saida.IndexOf("== Menu ==", fim) > 0, 10f));
+			Assert.True(Partida.Ate(() => outro.Saida.IndexOf("== Menu ==", fim) > 0, 10f));
 		}
 	}
 
@@ -117,10 +117,10 @@ public class DoisJogadoresTeste
 		using (OutroJogador outro = Partida1())
 		{
 			outro.Digitar("click MENU", "wait 0.2", "click Yes!");
-			Assert.True(OutroJogador.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
+			Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
 			Partida.Mais("wait 0.1");
 			Assert.Contains("[Label] WIN!!!", Partida.Tela());
-			Assert.True(OutroJogador.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
+			Assert.True(Partida.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
 		}
 	}
 

@@ -82,17 +82,7 @@ public class RedeTeste : IDisposable
 		return log.ToString();
 	}
 
-	private static bool Rodar(Func<bool> condicao)
-	{
-		var relogio = System.Diagnostics.Stopwatch.StartNew();
-		while (!condicao())
-		{
-			if (relogio.Elapsed.TotalSeconds > 5) return false;
-			Engine.Frame();
-			System.Threading.Thread.Sleep(5);
-		}
-		return true;
-	}
+	private static bool Rodar(Func<bool> condicao) { return Partida.Ate(condicao, 5f); }
 
 	/// <summary>This side hosts; the raw player joins.</summary>
 	private void Hospedar()
