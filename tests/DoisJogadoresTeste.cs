@@ -62,7 +62,8 @@ public class DoisJogadoresTeste
 		{
 			Partida.Jogar("wait 8");
 			Partida.Achar<MenuInicial>().demoVersion = true;
-			Partida.Ate(() => false, 10f);
+			Assert.True(Partida.Ate(() => dono.Saida.Contains("[Button 3] Exit") && dono.Saida.TrimEnd().EndsWith("== Menu =="), 30f));
+			Partida.Ate(() => false, 1f);
 			Partida.Mais("click 2 Players");
 			Assert.True(Partida.Ate(() => Estatico.conectado, 20f));
 			Partida.Mais("wait 0.1", "click Ok");
