@@ -416,6 +416,8 @@ public class MenuInicial : MonoBehaviour
                     {
                         this.menuIndex = 0;
                     }
+                    // As on screen 1: leaves this OnGUI before the main screen's quit below.
+                    GUIUtility.ExitGUI();
                 }
 
                 GUILayout.EndHorizontal();

@@ -54,22 +54,43 @@ public class DoisJogadoresTeste
 		}
 	}
 
+	/// <summary>The other start hosts and picks map 1; this side joins as the dog once it asked.</summary>
+	private static OutroJogador EntrarComoCao(bool demo)
+	{
+		OutroJogador.NovaSala();
+		var dono = new OutroJogador("wait 8", "click 2 Players", "wait 3", "click Select", "wait 0.5", "click 1", "wait 3", "click Start");
+		Partida.Jogar("wait 8");
+		Partida.Achar<MenuInicial>().demoVersion = demo;
+		Assert.True(Partida.Ate(() => dono.Saida.Contains("[Button 3] Exit") && dono.Saida.TrimEnd().EndsWith("== Menu =="), 30f));
+		Partida.Ate(() => false, 1f);
+		Partida.Mais("click 2 Players");
+		Assert.True(Partida.Ate(() => Estatico.conectado, 20f));
+		Partida.Mais("wait 0.1");
+		Assert.Contains("[Button 1] Ok", Partida.Tela());
+		return dono;
+	}
+
 	[Fact]
 	public void CaoDemoFazODonoJogarOMapa1ComAviso()
 	{
-		OutroJogador.NovaSala();
-		using (var dono = new OutroJogador("wait 8", "click 2 Players", "wait 3", "click Select", "wait 0.5", "click 1", "wait 3", "click Start"))
+		using (OutroJogador dono = EntrarComoCao(true))
 		{
-			Partida.Jogar("wait 8");
-			Partida.Achar<MenuInicial>().demoVersion = true;
-			Assert.True(Partida.Ate(() => dono.Saida.Contains("[Button 3] Exit") && dono.Saida.TrimEnd().EndsWith("== Menu =="), 30f));
-			Partida.Ate(() => false, 1f);
-			Partida.Mais("click 2 Players");
-			Assert.True(Partida.Ate(() => Estatico.conectado, 20f));
-			Partida.Mais("wait 0.1", "click Ok");
+			Partida.Mais("click Ok");
 			Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "Mapa1", 20f));
 			Assert.Equal(2, Estatico.jogador);
 			Assert.True(Partida.Ate(() => dono.Saida.Contains("You are play against a player with the Demo version"), 20f));
+		}
+	}
+
+	[Fact]
+	public void EscapeNaTelaDoCaoSaiDaSalaSemFecharOJogo()
+	{
+		using (OutroJogador dono = EntrarComoCao(false))
+		{
+			string saida = Partida.Mais("key Escape", "wait 0.1");
+			Assert.Contains("[Button 2] 2 Players", Partida.Tela());
+			Assert.DoesNotContain("Ad: interstitial", saida);
+			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
 		}
 	}
 
