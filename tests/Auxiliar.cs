@@ -106,12 +106,8 @@ public static class Partida
 		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa"); quadro++)
 		{
 			IA_Presas presa = Partida.Achar<IA_Presas>();
-			if (presa == null) Guiar(new Vector3(0f, 0f, 3f));
-			else
-			{
-				if (!Movimento().especial) Partida.Mais("key A");
-				Guiar(presa.transform.position);
-			}
+			if (presa != null && !Movimento().especial) Partida.Mais("key A");
+			else Guiar(presa == null ? new Vector3(0f, 0f, 3f) : presa.transform.position);
 		}
 	}
 }
