@@ -161,7 +161,7 @@ public sealed class OutroJogador : IDisposable
 /// </summary>
 public sealed class ParDaSala : IDisposable
 {
-	private System.Net.Sockets.TcpClient ligacao;
+	private volatile System.Net.Sockets.TcpClient ligacao;
 	private readonly System.Net.Sockets.TcpListener servidor;
 	private readonly System.Collections.Concurrent.BlockingCollection<GoogleNetwork.NetworkData> chegadas = new System.Collections.Concurrent.BlockingCollection<GoogleNetwork.NetworkData>();
 

@@ -98,7 +98,7 @@ public class RedeTeste : IDisposable
 	{
 		par = ParDaSala.Hospedar();
 		gerente.CreateQuickGame(1);
-		Assert.True(Rodar(() => NetworkManager.GetNetworkState == NetworkState.Connected));
+		Assert.True(Rodar(() => NetworkManager.GetNetworkState == NetworkState.Connected && par.Ligado));
 	}
 
 	private static NetworkData Dados(object valor, string jogador, MessageType tipo = MessageType.Message, string chave = null)
