@@ -57,7 +57,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         private volatile bool connected;
 
         internal RealTimeClient(PlayGamesPlatform platform) { this.platform = platform; }
-        private void Post(Action e) { platform.Post(e); }
 
         private static IPEndPoint Address()
         {
@@ -89,7 +88,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                     catch (SocketException) { server = null; }
                 }
             }
-            if (!connected && server == null) Post(() => listener.OnRoomConnected(false));
+            if (!connected && server == null) platform.Post(() => listener.OnRoomConnected(false));
         }
 
         public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
@@ -101,7 +100,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             server = new TcpListener(address);
             server.Start();
-            Post(() => listener.OnRoomSetupProgress(20f));
+            platform.Post(() => listener.OnRoomSetupProgress(20f));
             TcpListener waiting = server;
             new Thread(() =>
             {
@@ -118,7 +117,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             link = client;
             stream = client.GetStream();
             connected = true;
-            Post(() =>
+            platform.Post(() =>
             {
                 listener.OnPeersConnected(new[] { other });
                 listener.OnRoomConnected(true);
@@ -136,14 +135,14 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                 {
                     var data = new byte[BitConverter.ToInt32(length, 0)];
                     if (!Fill(reading, data)) break;
-                    Post(() => listener.OnRealTimeMessageReceived(true, other, data));
+                    platform.Post(() => listener.OnRealTimeMessageReceived(true, other, data));
                 }
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
             if (reading != stream || !connected) return;
             connected = false;
-            Post(() =>
+            platform.Post(() =>
             {
                 listener.OnPeersDisconnected(new[] { other });
                 listener.OnParticipantLeft(new Participant(other));
@@ -172,7 +171,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                 link.Close();
                 link = null;
             }
-            if (wasConnected && listener != null) Post(() => listener.OnLeftRoom());
+            if (wasConnected && listener != null) platform.Post(() => listener.OnLeftRoom());
         }
 
         public bool IsRoomConnected() { return connected; }
