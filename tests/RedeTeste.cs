@@ -235,8 +235,8 @@ public class RedeTeste : IDisposable
 	public void AtaqueSomaAteOMaximoEDestroiNosDoisLados()
 	{
 		Hospedar();
-		gerente.SpawnOnNetwork(modelo, Vector3.zero, Quaternion.identity, Vector3.one);
-		par.Enviar(Surgir(modelo, "p2", 9, new Vector3(1f, 0f, 0f), false));
+		gerente.SpawnOnNetwork(modelo, new Vector3(5f, 0f, 0f), Quaternion.identity, Vector3.one);
+		par.Enviar(Surgir(modelo, "p2", 9, new Vector3(6f, 0f, 0f), false));
 		Assert.True(Rodar(() => GameObject.FindGameObjectsWithTag("Character").Length == 2));
 		GameObject meu = Copia("Jogador(Clone)", true);
 
