@@ -143,6 +143,20 @@ public class DoisJogadoresTeste
 			Partida.Mais("wait 0.1");
 			Assert.Contains("[Label] WIN!!!", Partida.Tela());
 			Assert.True(Partida.Ate(() => outro.Saida.Contains("[Label] Loser!!!"), 10f));
+
+			// The dog goes to the menu first, then this side; both meet again in a new room.
+			int fim = outro.Saida.LastIndexOf("Loser!!!");
+			outro.Digitar("click Menu");
+			Assert.True(Partida.Ate(() => outro.Saida.IndexOf("[Button 2] 2 Players", fim) > 0, 20f));
+			Assert.True(Partida.Ate(() => !GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected(), 10f));
+			Partida.Mais("click Menu");
+			Assert.True(Partida.Ate(() => Partida.Tela().Contains("[Button 2] 2 Players"), 20f));
+			Partida.Mais("click 2 Players");
+			Assert.True(Partida.Ate(() => NetworkManager.GetNetworkState == NetworkState.WaintingForPlayers, 10f));
+			fim = outro.Saida.Length;
+			outro.Digitar("click 2 Players");
+			Assert.True(Partida.Ate(() => Partida.Tela().Contains("Select"), 20f));
+			Assert.True(Partida.Ate(() => outro.Saida.IndexOf("[Button 1] Ok", fim) > 0, 20f));
 		}
 	}
 

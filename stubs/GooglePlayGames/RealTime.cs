@@ -69,6 +69,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             this.listener = listener;
             platform.Ready();
+            // The other player left the previous room first: what is left of it goes.
+            if (!connected && link != null) LeaveRoom();
             self = HostId;
             other = GuestId;
             IPEndPoint address = Address();
