@@ -106,9 +106,10 @@ public class RedeTeste : IDisposable
 		return new NetworkData(valor) { playerID = jogador, messageType = tipo, key = chave };
 	}
 
-	private static NetworkData Surgir(GameObject objeto, string jogador, int id, Vector3 posicao, bool naCena)
+	/// <summary>A spawn as a peer sends it: the prefab's place in the registered list, or the scene identity's place in the scene.</summary>
+	private static NetworkData Surgir(int lugar, string jogador, int id, Vector3 posicao, bool naCena)
 	{
-		var surgir = new NetworkManager.SpawnMessage(objeto.GetInstanceID(), id, posicao, Quaternion.identity, Vector3.one, naCena);
+		var surgir = new NetworkManager.SpawnMessage(lugar, id, posicao, Quaternion.identity, Vector3.one, naCena);
 		return Dados(surgir, jogador, MessageType.InstantiateGO);
 	}
 
@@ -131,8 +132,10 @@ public class RedeTeste : IDisposable
 		Assert.Equal("p1", texto.playerID);
 		Assert.Equal(42, par.Receber(d => d.messageType == MessageType.Message).value);
 
+		par.Enviar(Dados(new List<int> { 7 }, "p2"));
 		par.Enviar(Dados("montado", "p2"));
 		Assert.True(Rodar(() => recebidas.Any(d => "montado".Equals(d.value))));
+		Assert.DoesNotContain(recebidas, d => d.value is List<int>);
 	}
 
 	[Fact]
@@ -158,7 +161,7 @@ public class RedeTeste : IDisposable
 		NetworkData aviso = par.Receber(d => d.messageType == MessageType.InstantiateGO);
 		var surgir = (NetworkManager.SpawnMessage)aviso.value;
 		Assert.True(surgir.objectIsInScene);
-		Assert.Equal(bandeira.GetInstanceID(), surgir.prefabID);
+		Assert.Equal(0, surgir.prefabID);
 		Assert.Equal(identidade.Id(), surgir.netoworkIdentityID);
 	}
 
@@ -167,7 +170,7 @@ public class RedeTeste : IDisposable
 	{
 		Entrar();
 		Assert.False(bandeira.activeSelf);
-		par.Enviar(Surgir(bandeira, "p1", 7, Vector3.zero, true));
+		par.Enviar(Surgir(0, "p1", 7, Vector3.zero, true));
 		Assert.True(Rodar(() => bandeira.activeSelf));
 		NetworkIdentity identidade = bandeira.GetComponent<NetworkIdentity>();
 		Assert.Equal(7, identidade.Id());
@@ -189,10 +192,10 @@ public class RedeTeste : IDisposable
 		Assert.Equal(new Vector3(1f, 0f, 2f), meu.transform.position);
 		Assert.NotNull(meu.GetComponent<Light>());
 		var surgir = (NetworkManager.SpawnMessage)par.Receber(d => d.messageType == MessageType.InstantiateGO && !((NetworkManager.SpawnMessage)d.value).objectIsInScene).value;
-		Assert.Equal(modelo.GetInstanceID(), surgir.prefabID);
+		Assert.Equal(0, surgir.prefabID);
 		Assert.Equal(meu.GetComponent<NetworkIdentity>().Id(), surgir.netoworkIdentityID);
 
-		par.Enviar(Surgir(modelo, "p2", 9, new Vector3(3f, 0f, 0f), false));
+		par.Enviar(Surgir(0, "p2", 9, new Vector3(3f, 0f, 0f), false));
 		Assert.True(Rodar(() => GameObject.FindGameObjectsWithTag("Character").Length == 2));
 		GameObject dele = Copia("Jogador(Clone)", false);
 		Assert.Equal("p2", dele.GetComponent<NetworkIdentity>().PlayerID());
@@ -218,7 +221,7 @@ public class RedeTeste : IDisposable
 		NetworkData animacao = par.Receber(d => d.messageType == MessageType.NetworkBehaviourMessage && ((NetworkIdentity.NetworkBehaviourMessage)d.value).networkBehaviourID == 1);
 		Assert.Equal(meu.GetComponent<NetworkIdentity>().Id().ToString(), animacao.key);
 
-		par.Enviar(Surgir(modelo, "p2", 9, Vector3.zero, false));
+		par.Enviar(Surgir(0, "p2", 9, Vector3.zero, false));
 		Assert.True(Rodar(() => GameObject.FindGameObjectsWithTag("Character").Length == 2));
 		GameObject dele = Copia("Jogador(Clone)", false);
 		float[][] vetores = { new[] { 6f, 0f, 0f }, new[] { 0f, 0f, 0f, 1f }, new[] { 2f, 2f, 2f } };
@@ -236,7 +239,7 @@ public class RedeTeste : IDisposable
 	{
 		Hospedar();
 		gerente.SpawnOnNetwork(modelo, new Vector3(5f, 0f, 0f), Quaternion.identity, Vector3.one);
-		par.Enviar(Surgir(modelo, "p2", 9, new Vector3(6f, 0f, 0f), false));
+		par.Enviar(Surgir(0, "p2", 9, new Vector3(6f, 0f, 0f), false));
 		Assert.True(Rodar(() => GameObject.FindGameObjectsWithTag("Character").Length == 2));
 		GameObject meu = Copia("Jogador(Clone)", true);
 
@@ -262,7 +265,7 @@ public class RedeTeste : IDisposable
 		Hospedar();
 		gerente.SpawnOnNetwork(modelo, Vector3.zero, Quaternion.identity, Vector3.one);
 		gerente.SpawnOnNetwork(modelo, Vector3.one, Quaternion.identity, Vector3.one);
-		par.Enviar(Surgir(modelo, "p2", 9, Vector3.zero, false));
+		par.Enviar(Surgir(0, "p2", 9, Vector3.zero, false));
 		Assert.True(Rodar(() => GameObject.FindGameObjectsWithTag("Character").Length == 3));
 		GameObject[] meus = GameObject.FindGameObjectsWithTag("Character").Where(g => g.GetComponent<NetworkIdentity>().IsLocalPlayer()).ToArray();
 
@@ -282,6 +285,11 @@ public class RedeTeste : IDisposable
 		Assert.True(bandeira);
 		Assert.False(bandeira.activeSelf);
 		Assert.Equal(-1, bandeira.GetComponent<NetworkIdentity>().Id());
+
+		par.Dispose();
+		Hospedar();
+		var registro = Auxiliar.Campo<Dictionary<string, List<NetworkIdentity>>>(gerente, "clientsGameObjects");
+		Assert.Equal(new[] { bandeira.GetComponent<NetworkIdentity>() }, registro.Values.SelectMany(l => l));
 	}
 
 	[Fact]

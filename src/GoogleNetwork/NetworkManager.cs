@@ -267,13 +267,13 @@ namespace GoogleNetwork
 
         public void SpawnOnNetwork(GameObject prefab, Vector3 position, Quaternion rotation, Vector3 scale)
         {
-            int prefabID = prefab.GetInstanceID();
+            int prefabID = registeredNetObjects.IndexOf(prefab);
 
             bool canSpawn = false;
 
             foreach (GameObject registeredGO in registeredNetObjects)
             {
-                if (prefabID == registeredGO.GetInstanceID())
+                if (prefab == registeredGO)
                     canSpawn = true;
             }
             if (canSpawn)
@@ -310,7 +310,7 @@ namespace GoogleNetwork
 
                 foreach (NetworkIdentity netIdentity in networkGameObjects)
                 {
-                    if (netIdentity.gameObject.GetInstanceID() == prefabID)
+                    if (networkGameObjects.IndexOf(netIdentity) == prefabID)
                     {
                         networkGO = netIdentity.gameObject;
                     }
@@ -326,7 +326,7 @@ namespace GoogleNetwork
             {
                 foreach (GameObject registeredPrefab in registeredNetObjects)
                 {
-                    if (registeredPrefab.GetInstanceID() == prefabID)
+                    if (registeredNetObjects.IndexOf(registeredPrefab) == prefabID)
                     {
                         networkGO = Instantiate(registeredPrefab, message.position, message.rotation);
                         networkGO.transform.localScale = message.scale;
@@ -367,7 +367,7 @@ namespace GoogleNetwork
             foreach (NetworkIdentity netIdentity in networkGameObjects)
             {
                 GameObject go = netIdentity.gameObject;
-                SpawnMessage spawnMessage = new SpawnMessage(go.GetInstanceID(), NetworkIdentity.GetNextID(), go.transform.position, go.transform.rotation, go.transform.lossyScale, true);
+                SpawnMessage spawnMessage = new SpawnMessage(networkGameObjects.IndexOf(netIdentity), NetworkIdentity.GetNextID(), go.transform.position, go.transform.rotation, go.transform.lossyScale, true);
 
                 NetworkData networkData = new NetworkData(spawnMessage);
                 networkData.messageType = MessageType.InstantiateGO;
@@ -506,6 +506,7 @@ namespace GoogleNetwork
                     netIdentity.ResetNetworkIdentity();
                 }
             }
+            clientsGameObjects.Clear();
             GameObject[] arr = gos.ToArray();
             for (int i = arr.Length - 1; i >= 0; i--)
             {
@@ -623,7 +624,7 @@ namespace GoogleNetwork
         {
             if (!showingWaitingRoom)
             {
-                SetNetworkState(NetworkState.WaintingForPlayers);
+                this.networkState = NetworkState.WaintingForPlayers;
                 showingWaitingRoom = true;
 
                 PlayGamesPlatform.Instance.RealTime.ShowWaitingRoomUI();
