@@ -19,8 +19,8 @@ public class GanharPonto : MonoBehaviour {
 
 
 	/// <summary>
-	/// While ligado, shows the banner until tempo runs out. The countdown runs in OnGUI, and tempo
-	/// returns to 3 whenever the banner is off.
+	/// While ligado, shows the banner until tempo runs out. The countdown runs in OnGUI's one
+	/// repaint event of a frame, and tempo returns to 3 whenever the banner is off.
 	/// </summary>
 	void OnGUI () {
 
@@ -34,7 +34,10 @@ public class GanharPonto : MonoBehaviour {
 			
 			GUI.Label(new Rect(0f, 0f, Screen.width , Screen.height) , "+" + pontos.ToString() + " Food Points!" );
 			
-			tempo -= 1f * Time.deltaTime;
+			if (Event.current.type == EventType.Repaint)
+			{
+				tempo -= 1f * Time.deltaTime;
+			}
 			
 			if(tempo <= 0f)
 			{

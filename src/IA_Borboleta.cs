@@ -20,10 +20,8 @@ public class IA_Borboleta : MonoBehaviour {
 	void Start () {
         vel = 1.0f;
 		estadoChave = (int)estado.ativa;
-		// Subtracting 1 after scaling gives a range of -1 to Length-1; the int cast truncates
-		// toward zero, so index 0 is picked about twice as often and the last point is never
-		// picked.
-		float chave = Random.value * pontosDest.Length - 1;
+		// Every point is equally likely.
+		float chave = Random.Range(0, pontosDest.Length);
 		pontoDest = pontosDest[(int)chave];		
 	}
 	
@@ -53,7 +51,7 @@ public class IA_Borboleta : MonoBehaviour {
 	private void Despreocupado(){
 		if(estadoChave == (int)estado.parada){
 			if(tempo <= 0){
-				float chave = Random.value*pontosDest.Length - 1;
+				float chave = Random.Range(0, pontosDest.Length);
 				pontoDest = pontosDest[(int)chave];
 				estadoChave = (int)estado.ativa;
 			}else{

@@ -32,9 +32,8 @@ public class IA_Presas : MonoBehaviour {
         {
             vel = 1.0f;
             estadoChave = (int)estado.Andando;
-            // Same truncation as elsewhere: index 0 is favoured and the last point is never
-            // chosen.
-            float chave = Random.value * pontosDest.Length - 1;
+            // Every point is equally likely.
+            float chave = Random.Range(0, pontosDest.Length);
             pontoDest = pontosDest[(int)chave];
             gato = GameObject.FindGameObjectWithTag("Gato").transform;
             controlePlayer = GameObject.FindGameObjectWithTag("Controle");
@@ -55,9 +54,13 @@ public class IA_Presas : MonoBehaviour {
                     gato2 = Estatico.jogador2.GetComponent<PlayerPosicao>().pPosition;
                 }
                 
-                // Cooperative setup finishes only once the second player's position is found.
+                // Cooperative setup finishes only once the second player's position is found, and
+                // then sets out for a waypoint as in the other modes.
                 if (gato2)
                 {
+                    vel = 1.0f;
+                    estadoChave = (int)estado.Andando;
+                    pontoDest = pontosDest[Random.Range(0, pontosDest.Length)];
                     esperandoSync = false;
                 }
             }
@@ -65,7 +68,7 @@ public class IA_Presas : MonoBehaviour {
             {
                 vel = 1.0f;
                 estadoChave = (int)estado.Andando;
-                float chave = Random.value * pontosDest.Length - 1;
+                float chave = Random.Range(0, pontosDest.Length);
                 pontoDest = pontosDest[(int)chave];
                 gato = GameObject.FindGameObjectWithTag("Gato").transform;
                 controlePlayer = GameObject.FindGameObjectWithTag("Controle");
@@ -74,9 +77,15 @@ public class IA_Presas : MonoBehaviour {
         }
         else
         {
-            // Only the single-player check runs; the second player is never tested for capture or
-            // flight here.
-            DistanciaJogador();
+            // In cooperative mode both players are tested for capture and flight.
+            if (Estatico.modCooperative)
+            {
+                ModCooperativeDistJogadores();
+            }
+            else
+            {
+                DistanciaJogador();
+            }
             if (estadoChave != (int)estado.fugindo)
             {
                 Despreocupado();
@@ -186,7 +195,7 @@ public class IA_Presas : MonoBehaviour {
 	private void Despreocupado(){
 		if(estadoChave == (int)estado.parado){
 			if(tempo <= 0){
-				float chave = Random.value*pontosDest.Length - 1;
+				float chave = Random.Range(0, pontosDest.Length);
 				pontoDest = pontosDest[(int)chave];
 				estadoChave = (int)estado.Andando;
 			}else{

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -39,10 +40,10 @@ public class IA_cao : MonoBehaviour {
 			Destroy(transform.gameObject);
 		}
 		distanciaAtaque = 10f;
-		// Each pass overwrites pDestinos, so only the last parent's children are kept, including
-		// the parent transform itself.
+		// Every parent's children are kept, each parent's own transform included.
+		pDestinos = new Transform[0];
 		foreach(GameObject destino in pontosDestino){
-			pDestinos = destino.GetComponentsInChildren<Transform>();
+			pDestinos = pDestinos.Concat(destino.GetComponentsInChildren<Transform>()).ToArray();
 		}
 		foreach (Transform objeto in pDestinos)
         {
@@ -59,8 +60,7 @@ public class IA_cao : MonoBehaviour {
         tempoUltimoSono = 180;
 		agent = GetComponent<NavMeshAgent>();
 		agent.speed = 0.7f;
-		// Random.value can return 1.0, which would index one past the end.
-		float chave = Random.value * pDestinos.Length;
+		float chave = Random.Range(0, pDestinos.Length);
 		int valorChave = (int)chave;
 		pDestino = pDestinos[valorChave].transform;
 		multiplayer = Estatico.multiplayer;
@@ -119,7 +119,7 @@ public class IA_cao : MonoBehaviour {
 		descancoChave = 0;
 		// Picks 0 to 3 (dormindo, comendo, patrulhando, descançando); atacando is only entered
 		// from DistanciaJogadores.
-		float sorteio = Random.value * 4;
+		float sorteio = Random.Range(0, 4);
 		int indice = (int)sorteio;
 		estadoIndice = indice;
 
@@ -134,8 +134,9 @@ public class IA_cao : MonoBehaviour {
             // Heads there now, so hasPath below is about the kennel and not the last destination.
             agent.SetDestination(pDestino.position);
             // While walking to the kennel the sleep duration is re-rolled every frame, so the last
-            // roll before arrival counts; for example a roll of 30 is clamped up to 50.
-            if (!agent.hasPath)
+            // roll before arrival counts; for example a roll of 30 is clamped up to 50. The first
+            // frame of the state always rolls, even with the dog already there.
+            if (!agent.hasPath && tempoEstado != 0)
             {
                 animacaoChave = (int)animacao.dormindo;
                 tempoEstado -= 1 * Time.deltaTime;
@@ -163,7 +164,7 @@ public class IA_cao : MonoBehaviour {
 	private void Comendo(){
 		pDestino = tijelaComida;
 		agent.SetDestination(pDestino.position);
-		if(!agent.hasPath){
+		if(!agent.hasPath && tempoEstado != 0){
 			animacaoChave = (int)animacao.comendo;
 			tempoEstado -= 1 * Time.deltaTime;
 
@@ -189,7 +190,7 @@ public class IA_cao : MonoBehaviour {
 		if(!agent.hasPath){
 			if(patrulhaPontos > 0){
 				patrulhaPontos--;
-				float chave = Random.value*pDestinos.Length;
+				float chave = Random.Range(0, pDestinos.Length);
 				sortearCaminho = false;
 				int indice = (int)chave;
 				pDestino = pDestinos[indice].transform;
@@ -263,7 +264,8 @@ public class IA_cao : MonoBehaviour {
 					jogadorNaFrente = false;
 				}
 				// Players at or above AlturaEscape (5) cannot be attacked.
-				if(distRobo<distanciaAtaque && jogadorAtacado.position.y < AlturaEscape && !pontoVisao && jogadorNaFrente && !controladorPlayer.GetComponent<controleMovimento>().especial){ 
+				// The special state that spares a player is the targeted player's own.
+				if(distRobo<distanciaAtaque && jogadorAtacado.position.y < AlturaEscape && !pontoVisao && jogadorNaFrente && !(jogadorAtacado == jogador1.transform ? controladorPlayer.GetComponent<controleMovimento>().especial : controladorPlayer2.GetComponent<Animador_MP>().especial)){ 
 						if(distRobo1 < 1 || distRobo2 < 1){
 							if(Estatico.vidas <= 0){
 								Estatico.gameOver();

@@ -53,8 +53,9 @@ public class MP_Mundo : MonoBehaviour
         }
 
         // Throttles everything below to one pass per sendRate (0.05 s, about 20 per second);
-        // frames in between return early, so the timers below advance by only one frame's
-        // deltaTime per pass.
+        // frames in between return early, so the timers below advance by the time since the last
+        // pass.
+        float passo = Time.time - this.lastSend;
         if (this.lastSend + this.sendRate < Time.time)
 		{
 			this.lastSend = Time.time;
@@ -85,6 +86,8 @@ public class MP_Mundo : MonoBehaviour
 						});
                         Debug.Log("Organizando e enviando dados para script montar player");
                         this.jogador2.GetComponent<EscolherGato>().MontarPlayers(int.Parse(array[0]), int.Parse(array[1]));
+                        // Cleared so the pair is not read later as player 2's state message.
+                        MP_Mundo.result = string.Empty;
                         NetworkManager.singleton.SendNetworkMessage("montado", true);
                         Debug.Log("Mensagem enviada (montado)");
                         this.iniciados = true;
@@ -115,29 +118,34 @@ public class MP_Mundo : MonoBehaviour
 			else
 			{
 				// Player 2's countdown runs only while a message is held in result; tempoIniciar
-				// starts at 5, but it drops by one pass's deltaTime per throttled pass, not per
-				// second of real time.
+				// starts at 5 and drops by the time since the last pass.
 				if (Estatico.jogador == 2 && MP_Mundo.result != string.Empty)
 				{
 					MenuInterno.player2Aguardando = true;
-					this.tempoIniciar -= 1f * Time.deltaTime;
+					this.tempoIniciar -= passo;
 					if (this.tempoIniciar <= 0f)
 					{
 						MenuInterno.player2Aguardando = false;
 						this.estado = 1;
+						// "montado" is not a state message: player 1's first one may not be here yet.
+						MP_Mundo.result = string.Empty;
 						Estatico.pausado = false;
                         Debug.Log("Estado 1, Pause off");
                     }
                     Debug.Log("Mensagem recebida(Montado), mudando estado e despausando");
                 }
-				// Player 1 unpauses on the first throttled pass after sending "montado", with no
-				// countdown and no acknowledgement from player 2.
+				// Player 1 counts down from sending "montado", as player 2 does from receiving it,
+				// so neither starts ahead.
 				if (Estatico.jogador == 1)
 				{
-					Debug.Log("Bool da msg enviada (montado) ativado, mudando estado e despausando");
-					this.estado = 1;
-					Estatico.pausado = false;
-                    Debug.Log("Estado 1, Pause off");
+					this.tempoIniciar -= passo;
+					if (this.tempoIniciar <= 0f)
+					{
+						Debug.Log("Bool da msg enviada (montado) ativado, mudando estado e despausando");
+						this.estado = 1;
+						Estatico.pausado = false;
+						Debug.Log("Estado 1, Pause off");
+					}
                 }
             }
 		}
@@ -147,7 +155,7 @@ public class MP_Mundo : MonoBehaviour
             // without one leaves the room and, via conectado, loads the GameOver scene.
             if (tempoUltimaMsg < 20f)
             {
-                tempoUltimaMsg += 1f * Time.deltaTime;
+                tempoUltimaMsg += passo;
             }
             else
             {
@@ -164,8 +172,8 @@ public class MP_Mundo : MonoBehaviour
                     // key;position;rotation;running;special. Player 2's has only four, so the
                     // special index 4 is read only on player 2's side.
                     this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().animacaoChave + ";";
-                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.position + ";";
-                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.rotation + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.position.ToString("F5") + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<PlayerPosicao>().playerModel.rotation.ToString("F5") + ";";
                     this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().correndo + ";";
                     this.msgEnviar = this.msgEnviar + this.jogador1.GetComponent<controleMovimento>().especial + ";";
 
@@ -251,8 +259,8 @@ public class MP_Mundo : MonoBehaviour
                 {
                     this.msgEnviar = string.Empty;
                     this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<controleMovimento>().animacaoChave + ";";
-                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.position + ";";
-                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.rotation + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.position.ToString("F5") + ";";
+                    this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<PlayerPosicao>().playerModel.rotation.ToString("F5") + ";";
                     this.msgEnviar = this.msgEnviar + this.jogador2.GetComponent<controleMovimento>().correndo + ";";
                     NetworkManager.singleton.SendNetworkMessage(this.msgEnviar, false);
                 }

@@ -130,7 +130,7 @@ public class MenuInicial : MonoBehaviour
         // Reset every frame. The character screens replace it with identity inside OnGUI, and
         // OnGUI runs after Update, so the camera faces the models only while those screens are
         // drawn.
-        rotCam = new Quaternion(0f, 180f, 0f, 1);
+        rotCam = Quaternion.Euler(0f, 180f, 0f);
 
         posiBotao1 = new Vector4((Screen.width / 8) + (largura * (1.5f)), (Screen.height / 2.75f), largura, altura * 1.5f);
         posiBotao2 = new Vector4((Screen.width / 8) + (largura * (1.5f)), ((Screen.height / 2.75f) + altura * 1.5f), largura, altura);
@@ -310,7 +310,7 @@ public class MenuInicial : MonoBehaviour
 
                 if (GUILayout.Button("Ok", GUILayout.Width(width / 1.5f), GUILayout.Height(width / 1.5f / 3)))
                 {
-                    GameObject[] modelos = GetComponent<EscolherModelo>().modelos;
+                    GameObject[] modelos = GetComponent<EscolherModelo>().modelos2;
                     foreach (GameObject mn in modelos)
                     {
                         mn.GetComponent<Renderer>().enabled = false;
@@ -447,10 +447,10 @@ public class MenuInicial : MonoBehaviour
 
                 GUILayout.EndHorizontal();
 
-                // Touches are read on every OnGUI event, so one drag can move the scroll several
-                // times per frame. Only the top 80% of the screen in GUI coordinates scrolls the
-                // list; touch y counts up from the bottom edge, so the Maps title band is the part
-                // that does not scroll.
+                // Touches are read on every OnGUI event, but a drag moves the scroll only in the
+                // frame's one repaint event. Only the top 80% of the screen in GUI coordinates
+                // scrolls the list; touch y counts up from the bottom edge, so the Maps title band
+                // is the part that does not scroll.
                 for (var i = 0; i < Input.touchCount; ++i)
                 {
                     Touch touch = Input.GetTouch(i);
@@ -468,7 +468,7 @@ public class MenuInicial : MonoBehaviour
                                     {
                                         this.movimentando = false;
                                     }
-                                    if (touch.phase == TouchPhase.Moved)
+                                    if (touch.phase == TouchPhase.Moved && Event.current.type == EventType.Repaint)
                                     {
                                         // The delta is subtracted so the content follows the
                                         // finger: a left swipe of 40 pixels adds 40 to the x
@@ -553,7 +553,8 @@ public class MenuInicial : MonoBehaviour
                                 this.menuIndex = 2;
 
                                 // The static Estatico.multiplayer flag is read here, not the
-                                // field. Both are set together by the 2 Players and Back buttons.
+                                // field. Both are set together by the 1 Player, 2 Players and
+                                // Back buttons.
                                 if (!Estatico.multiplayer)
                                 {
                                     this.novoJogo = true;
@@ -685,6 +686,8 @@ public class MenuInicial : MonoBehaviour
                     this.menuIndex = 0;
                     Estatico.multiplayer = false;
                     this.multiplayer = false;
+                    // As on screen 1: leaves this OnGUI before the main screen's quit below.
+                    GUIUtility.ExitGUI();
                 }
 
                 GUILayout.EndVertical();
@@ -727,6 +730,7 @@ public class MenuInicial : MonoBehaviour
                 if (GUILayout.Button("1 Player", GUILayout.Width(Screen.width / 2.5f), GUILayout.Height(Screen.height / 6)))
                 {
                     this.multiplayer = false;
+                    Estatico.multiplayer = false;
                     this.menuIndex = 1;
                     GetComponent<EscolherModelo>().escolher(this.indiceModelo, this.indiceTextura);
                 }
@@ -767,9 +771,12 @@ public class MenuInicial : MonoBehaviour
 
         if (!Estatico.splashChave)
         {
-            // Time.deltaTime is per frame, but OnGUI can run several times per frame, so the six
-            // second splash may end sooner.
-            splashTempo += 1 * Time.deltaTime;
+            // Time.deltaTime is per frame, but OnGUI can run several times per frame, so the time
+            // is added only in the one repaint event of a frame.
+            if (Event.current.type == EventType.Repaint)
+            {
+                splashTempo += 1 * Time.deltaTime;
+            }
             if (splashTempo > 6)
             {
                 Estatico.splashChave = true;

@@ -36,9 +36,8 @@ public class Navegar : MonoBehaviour
 
 	private void Sortear()
 	{
-		// Random.value may return exactly 1, which gives index == Length. An empty "pDest" tag set
-		// fails here as well.
-		float num = UnityEngine.Random.value * (float)this.pDestinoDentro.Length;
+		// An index from 0 to Length - 1. An empty "pDest" tag set fails here.
+		float num = UnityEngine.Random.Range(0, this.pDestinoDentro.Length);
 		this.sortear = false;
 		int index = (int)num;
 		this.pDestino = this.pDestinoDentro[index].transform;

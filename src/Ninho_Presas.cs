@@ -66,11 +66,11 @@ public class Ninho_Presas : MonoBehaviour
 					this.presa.GetComponent<Controle_Renderes>().area3 = this.area3;
 				}
 			}
-			if (this.area2)
+			if (this.area2 && this.presa.GetComponent<Controle_Renderes>())
 			{
 				this.presa.GetComponent<Controle_Renderes>().area2 = this.area2;
 			}
-			if (this.area3)
+			if (this.area3 && this.presa.GetComponent<Controle_Renderes>())
 			{
 				this.presa.GetComponent<Controle_Renderes>().area3 = this.area3;
 			}

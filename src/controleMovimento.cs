@@ -79,7 +79,9 @@ public class controleMovimento : MonoBehaviour {
 				if (estado == 8){
 					estado = 1;
 					animacaoChave = 6;
-					anim.SetInteger("AnimacaoChave", animacaoChave);
+					if (anim != null) {
+						anim.SetInteger("AnimacaoChave", animacaoChave);
+					}
 				}else{
 					estado = 1;
 					animacaoChave = 6;
@@ -116,8 +118,8 @@ public class controleMovimento : MonoBehaviour {
 				moveDirection *= speed;
 				// The turn rate is x * 120 degrees per second.
 				pPosition.transform.Rotate (0, rotForce * rotVel * Time.deltaTime, 0);
-				// Player 1 only shows the boost material. Any other player gets moveDirection
-				// multiplied by speed a second time, so full tilt gives 8 instead of 4.
+				// The boost shows its material and multiplies moveDirection by speed a second
+				// time, so full tilt gives 8 instead of 4.
 				if (especial) {
 					if (Estatico.jogador == 1) {
 						if (!Estatico.multiplayer) {
@@ -126,8 +128,9 @@ public class controleMovimento : MonoBehaviour {
 							gatoMesh.GetComponent<Renderer> ().material = materialEspecial;
 						}
 					} else {
-						moveDirection *= speed;
+						gatoMesh.GetComponent<Renderer> ().material = materialEspecial;
 					}
+					moveDirection *= speed;
 				} 
 				BotoesAcao();
 			}

@@ -39,6 +39,17 @@ public static class Auxiliar
 
 	/// <summary>Reads a private field, as the scene file would have set it.</summary>
 	public static T Campo<T>(object alvo, string campo) { return (T)Cenas.Campo(alvo, campo).GetValue(alvo); }
+
+	/// <summary>What the game logs while the action runs.</summary>
+	public static string Avisos(Action acao)
+	{
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter antes = Console.Error;
+		Console.SetError(log);
+		try { acao(); }
+		finally { Console.SetError(antes); }
+		return log.ToString();
+	}
 }
 
 /// <summary>Plays the start in-process on typed commands, as fast as frames run.</summary>
@@ -103,7 +114,7 @@ public static class Partida
 	/// <summary>Hunts the prey with boosts until the round ends or the time runs out.</summary>
 	public static void Cacar(float segundos)
 	{
-		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa"); quadro++)
+		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa") && !PontuacaoControle.gameover; quadro++)
 		{
 			IA_Presas presa = Partida.Achar<IA_Presas>();
 			if (presa != null && !Movimento().especial) Partida.Mais("key A");

@@ -51,6 +51,10 @@ public class DoisJogadoresTeste
 			Assert.Equal(0, Partida.Achar<MenuInicial>().menuIndex);
 			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
 			Assert.Equal(NetworkState.Disconnected, NetworkManager.GetNetworkState);
+
+			Partida.Mais("click 1 Player", "click Select", "click 1", "wait 0.2");
+			Assert.Equal("Mapa1", Engine.ActiveSceneName);
+			Assert.False(Estatico.multiplayer);
 		}
 	}
 
@@ -106,6 +110,9 @@ public class DoisJogadoresTeste
 		Assert.Contains("[Button 2] 2 Players", Partida.Tela());
 	}
 
+	/// <summary>Whether a value lies on the 0.01 grid that a rounded message would give.</summary>
+	private static bool Centesimo(float valor) { return System.Math.Abs(valor * 100.0 - System.Math.Round(valor * 100.0)) < 0.001; }
+
 	[Fact]
 	public void PartidaSincronizaEGanhaNaMeta()
 	{
@@ -115,8 +122,9 @@ public class DoisJogadoresTeste
 			Assert.Equal("Cao1(Clone)", GameObject.FindGameObjectWithTag("PlayerConectado").name);
 			Assert.Null(Partida.Achar<IA_cao>());
 			Transform cao = Estatico.jogador2.GetComponent<PlayerPosicao>().pPosition;
-			outro.Digitar("stick 0 1", "wait 1", "stick 0 0");
+			outro.Digitar("stick 0.3 1", "wait 1", "stick 0 0");
 			Assert.True(Partida.Ate(() => cao.position.z > -6f, 10f));
+			Assert.False(Centesimo(cao.position.x) && Centesimo(cao.position.z));
 
 			Partida.Cacar(300f);
 			Assert.True(Partida.Ate(() => Engine.ActiveSceneName == "GameOver", 10f));
@@ -160,15 +168,13 @@ public class DoisJogadoresTeste
 		}
 	}
 
-	// The watchdog adds one frame's time per 0.05 s pass, which comes every second frame here, so
-	// its 20 count takes about 40 s of game time.
 	[Fact]
 	public void SemMensagensOVigiaDesconecta()
 	{
 		using (OutroJogador outro = Partida1())
 		{
 			outro.Dispose();
-			Partida.Mais("wait 39");
+			Partida.Mais("wait 19");
 			Assert.Equal("Mapa1", Engine.ActiveSceneName);
 			Partida.Mais("wait 2");
 			Assert.Equal("GameOver", Engine.ActiveSceneName);

@@ -50,6 +50,11 @@ public class MenuTeste
 		string saida = Partida.Mais("click 1 Player", "key Escape", "wait 0.1");
 		Assert.Contains(Principal, Partida.Tela());
 		Assert.DoesNotContain("Ad: interstitial", saida);
+
+		Partida.Achar<MenuInicial>().menuIndex = 20;
+		saida = Partida.Mais("wait 0.1", "key Escape", "wait 0.1");
+		Assert.Contains(Principal, Partida.Tela());
+		Assert.DoesNotContain("Ad: interstitial", saida);
 	}
 
 	[Fact]

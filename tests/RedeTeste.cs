@@ -71,17 +71,6 @@ public class RedeTeste : IDisposable
 		Cenas.Definir(gerente, "registeredNetObjects", new List<GameObject> { modelo });
 	}
 
-	/// <summary>What the game logs while the action runs.</summary>
-	private static string Avisos(Action acao)
-	{
-		var log = new System.IO.StringWriter();
-		System.IO.TextWriter antes = Console.Error;
-		Console.SetError(log);
-		try { acao(); }
-		finally { Console.SetError(antes); }
-		return log.ToString();
-	}
-
 	private static bool Rodar(Func<bool> condicao) { return Partida.Ate(condicao, 5f); }
 
 	/// <summary>This side hosts; the raw player joins.</summary>
@@ -116,7 +105,7 @@ public class RedeTeste : IDisposable
 	[Fact]
 	public void MensagensEEstadosSeguemASala()
 	{
-		Assert.Contains("Need is in room", Avisos(() => gerente.SendNetworkMessage("fora da sala")));
+		Assert.Contains("Need is in room", Auxiliar.Avisos(() => gerente.SendNetworkMessage("fora da sala")));
 		Assert.False(NetworkManager.IsHost);
 		Assert.Equal("-1", NetworkManager.ServerID);
 
@@ -203,7 +192,7 @@ public class RedeTeste : IDisposable
 		Engine.Frame();
 		Assert.Null(dele.GetComponent<Light>());
 
-		Assert.Contains("Prefab is not registered", Avisos(() => gerente.SpawnOnNetwork(semRegistro)));
+		Assert.Contains("Prefab is not registered", Auxiliar.Avisos(() => gerente.SpawnOnNetwork(semRegistro)));
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Character").Length);
 	}
 
@@ -229,7 +218,7 @@ public class RedeTeste : IDisposable
 		var animado = (NetworkIdentity.NetworkBehaviourMessage)animacao.value;
 		par.Enviar(Dados(new NetworkIdentity.NetworkBehaviourMessage(1, animado.data), "p2", MessageType.NetworkBehaviourMessage, "9"));
 		par.Enviar(Dados("lixo", "p2", MessageType.NetworkBehaviourMessage, "9"));
-		string avisos = Avisos(() => Assert.True(Rodar(() => dele.transform.position.x > 5.9f && dele.transform.localScale.x > 1.9f)));
+		string avisos = Auxiliar.Avisos(() => Assert.True(Rodar(() => dele.transform.position.x > 5.9f && dele.transform.localScale.x > 1.9f)));
 		Assert.Contains("unexpected format", avisos);
 		Assert.True(dele.GetComponent<Animator>().GetBool("Correndo"));
 	}

@@ -92,12 +92,13 @@ public class RodadaTeste
 	public void PuloEGravidade()
 	{
 		Comecar();
+		Movimento().anim = null;
 		Partida.Mais("touch 1200 50 Began");
 		Assert.True(Corpo().position.y > 0.1f);
 		Assert.Equal(7, Movimento().animacaoChave);
 		Partida.Mais("wait 0.3");
 		Assert.True(Corpo().position.y > 0.5f);
-		Partida.Mais("wait 1");
+		Assert.DoesNotContain("Exception", Auxiliar.Avisos(() => Partida.Mais("wait 1")));
 		Assert.Equal(0f, Corpo().position.y);
 		Assert.Equal(6, Movimento().animacaoChave);
 	}
@@ -112,6 +113,8 @@ public class RodadaTeste
 		Assert.True(movimento.especial);
 		Assert.Equal("Especial (Instance)", movimento.gatoMesh.GetComponent<Renderer>().material.name);
 		Assert.Equal("pelagem0", movimento.materialEspecial.mainTexture.name);
+		Partida.Mais("stick 0 1", "wait 0.3", "stick 0 0");
+		Assert.True(Corpo().position.z > 2f);
 
 		Partida.Mais("wait 6");
 		Assert.False(movimento.especial);
@@ -152,6 +155,17 @@ public class RodadaTeste
 			Partida.Mais("wait 1");
 			Assert.True(ninho.GetComponentsInChildren<IA_Presas>().Length <= 1);
 		}
+
+		// A second area, and a prey with no Controle_Renderes.
+		Ninho_Presas ninhoPresas = ninho.GetComponent<Ninho_Presas>();
+		ninhoPresas.area2 = ninhoPresas.area;
+		ninhoPresas.presaModelo = Engine.Prefab(() => { var rato = new GameObject("Rato"); rato.AddComponent<Animation>(); rato.AddComponent<IA_Presas>(); return rato; });
+		if (Partida.Achar<IA_Presas>()) UnityEngine.Object.Destroy(Partida.Achar<IA_Presas>().gameObject);
+		Partida.Mais("wait 0.03");
+		presa = EsperarPresa();
+		Assert.Null(presa.GetComponent<Controle_Renderes>());
+		Assert.Same(ninho, presa.transform.parent);
+		Assert.Equal(3, presa.pontosDest.Length);
 	}
 
 	/// <summary>Puts the cat's body at a point (the scene's setup for a test).</summary>
@@ -247,6 +261,15 @@ public class RodadaTeste
 		Assert.True(dormiuNaCasinha);
 		Assert.Contains(2, vistos);
 		Assert.Contains(3, vistos);
+
+		// Eating drawn with the dog already at the bowl, with the stopping distance an attack leaves: it eats there.
+		cao.GetComponent<UnityEngine.AI.NavMeshAgent>().stoppingDistance = 0.5f;
+		cao.transform.position = cao.tijelaComida.position;
+		cao.estadoIndice = 1;
+		Cenas.Definir(cao, "tempoEstado", 0f);
+		Partida.Mais("wait 1");
+		Assert.Equal(1, cao.estadoIndice);
+		Assert.Equal(1, cao.animacaoChave);
 		Assert.Equal("Mapa1", Engine.ActiveSceneName);
 	}
 
@@ -269,6 +292,44 @@ public class RodadaTeste
 		Partida.Mais("wait 3");
 		Assert.Equal("GameOver", Engine.ActiveSceneName);
 		Assert.False(Estatico.vencedor);
+	}
+
+	/// <summary>
+	/// Cooperative mode, which no scene sets: the flags and the other player are put as MP_Mundo
+	/// puts them.
+	/// </summary>
+	[Fact]
+	public void CooperativoPresaAndaOOutroPegaECaoPoupaOAlvoEspecial()
+	{
+		Comecar();
+		Partida.Mais("click Ok");
+		var outro = new GameObject("Outro");
+		Transform corpoOutro = new GameObject("CorpoOutro").transform;
+		corpoOutro.position = new Vector3(20f, 0f, 0f);
+		outro.AddComponent<PlayerPosicao>().pPosition = corpoOutro;
+		Animador_MP animador = outro.AddComponent<Animador_MP>();
+		Estatico.jogador1 = Movimento().gameObject;
+		Estatico.jogador2 = outro;
+		Estatico.multiplayer = Estatico.modCooperative = true;
+		if (Partida.Achar<IA_Presas>()) UnityEngine.Object.Destroy(Partida.Achar<IA_Presas>().gameObject);
+		Partida.Mais("wait 0.03");
+
+		IA_Presas presa = EsperarPresa();
+		Partida.Mais("wait 1");
+		Assert.True(Vector3.Distance(presa.transform.position, presa.ninho.position) > 0.5f);
+		corpoOutro.position = presa.transform.position;
+		Partida.Mais("wait 0.03");
+		Assert.Equal(1, Estatico.presas);
+
+		IA_cao cao = Partida.Achar<IA_cao>();
+		Cenas.Definir(cao, "multiplayer", true);
+		animador.especial = true;
+		corpoOutro.position = cao.transform.position + cao.transform.rotation * Vector3.forward * 3f;
+		Partida.Mais("wait 0.1");
+		Assert.NotEqual(4, cao.estadoIndice);
+		animador.especial = false;
+		Partida.Mais("wait 0.1");
+		Assert.Equal(4, cao.estadoIndice);
 	}
 
 	[Fact]
@@ -306,7 +367,7 @@ public class RodadaTeste
 		for (int i = 0; i < 150; i++)
 		{
 			Partida.Mais("wait 0.03");
-			perto = Math.Min(perto, Vector3.Distance(borboleta.transform.position, borboleta.pontosDest[0].position));
+			perto = Math.Min(perto, borboleta.pontosDest.Min(p => Vector3.Distance(borboleta.transform.position, p.position)));
 		}
 		Assert.True(perto < 0.5f);
 		Assert.True(Vector3.Distance(andarilho.transform.position, inicio) > 1f);

@@ -101,6 +101,15 @@ namespace UnityEngine
         public static void ExitGUI() { throw new ExitGUIException(); }
     }
 
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event being handled: the host runs OnGUI once a frame, as its repaint.</summary>
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
+    }
+
     [Serializable]
     public class GUIStyleState
     {

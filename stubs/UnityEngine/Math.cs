@@ -46,6 +46,7 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
+        public string ToString(string format) { return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture)); }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
@@ -153,6 +154,7 @@ namespace UnityEngine
         }
 
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
+        public string ToString(string format) { return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture), w.ToString(format, CultureInfo.InvariantCulture)); }
     }
 
     [Serializable]
@@ -213,5 +215,6 @@ namespace UnityEngine
         private static System.Random generator = new System.Random(0);
         public static void InitState(int seed) { generator = new System.Random(seed); }
         public static float value { get { return (float)generator.NextDouble(); } }
+        public static int Range(int min, int max) { return max > min ? generator.Next(min, max) : min; }
     }
 }
