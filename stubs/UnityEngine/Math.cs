@@ -45,7 +45,7 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
+        public override string ToString() { return ToString("F2"); }
         public string ToString(string format) { return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture)); }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -153,7 +153,7 @@ namespace UnityEngine
             return n == 0f ? identity : new Quaternion(r.x / n, r.y / n, r.z / n, r.w / n);
         }
 
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
+        public override string ToString() { return ToString("F5"); }
         public string ToString(string format) { return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture), w.ToString(format, CultureInfo.InvariantCulture)); }
     }
 
