@@ -80,12 +80,12 @@ public class MP_Mundo : MonoBehaviour
 					else
 					{
                         Debug.Log("Mensagem recebida");
-                        string[] array = MP_Mundo.result.Split(new char[]
+                        string[] indices = MP_Mundo.result.Split(new char[]
 						{
 							';'
 						});
                         Debug.Log("Organizando e enviando dados para script montar player");
-                        this.jogador2.GetComponent<EscolherGato>().MontarPlayers(int.Parse(array[0]), int.Parse(array[1]));
+                        this.jogador2.GetComponent<EscolherGato>().MontarPlayers(int.Parse(indices[0]), int.Parse(indices[1]));
                         // Cleared so the pair is not read later as player 2's state message.
                         MP_Mundo.result = string.Empty;
                         NetworkManager.singleton.SendNetworkMessage("montado", true);
@@ -98,12 +98,12 @@ public class MP_Mundo : MonoBehaviour
 				if (Estatico.jogador == 2 & MP_Mundo.result != string.Empty)
 				{
 					Debug.Log("Mensagem recebida");
-					string[] array2 = MP_Mundo.result.Split(new char[]
+					string[] indices = MP_Mundo.result.Split(new char[]
 					{
 						';'
 					});
                     Debug.Log("Organizando e enviando dados para script montar player");
-					((EscolherGato)this.jogador1.GetComponent(typeof(EscolherGato))).MontarPlayers(int.Parse(array2[0]), int.Parse(array2[1]));
+					((EscolherGato)this.jogador1.GetComponent(typeof(EscolherGato))).MontarPlayers(int.Parse(indices[0]), int.Parse(indices[1]));
 					int indiceModelo2 = Estatico.indiceModelo;
 					int indiceTexturas2 = Estatico.indiceTexturas;
 					NetworkManager.singleton.SendNetworkMessage(indiceModelo2.ToString() + ";" + indiceTexturas2.ToString(), true);
@@ -183,54 +183,54 @@ public class MP_Mundo : MonoBehaviour
                 // follow the field layout parsed below.
                 if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
                 {
-                    string[] array3 = MP_Mundo.result.Split(new char[]
+                    string[] campos = MP_Mundo.result.Split(new char[]
                     {
                         ';'
                     });
-                    if (array3[0] != "GameOver")
+                    if (campos[0] != "GameOver")
                     {
-                        this.jogador2.GetComponent<Animador_MP>().animacaoChave = int.Parse(array3[0]);
-                        this.jogador2.GetComponent<Animador_MP>().correndo = bool.Parse(array3[3]);
+                        this.jogador2.GetComponent<Animador_MP>().animacaoChave = int.Parse(campos[0]);
+                        this.jogador2.GetComponent<Animador_MP>().correndo = bool.Parse(campos[3]);
                         // Vector3.ToString gives "(x, y, z)", so the text between the brackets is
                         // split on commas, for example "(1.0, 2.0, 3.0)" becomes 1, 2, 3.
-                        string[] array5 = array3[1].Split(new char[]
+                        string[] posicaoAposAbre = campos[1].Split(new char[]
                         {
                             '('
                         });
-                        string[] array6 = array5[1].Split(new char[]
+                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(new char[]
                         {
                             ')'
                         });
-                        string[] array7 = array6[0].Split(new char[]
+                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(new char[]
                         {
                             ','
                         });
 
-                        float x = float.Parse(array7[0]);
-                        float y = float.Parse(array7[1]);
-                        float z = float.Parse(array7[2]);
+                        float x = float.Parse(posicaoEixos[0]);
+                        float y = float.Parse(posicaoEixos[1]);
+                        float z = float.Parse(posicaoEixos[2]);
 
                         this.jogador2.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x, y, z);
                         
                         // Quaternion.ToString gives "(x, y, z, w)", so this part carries four
                         // components.
-                        string[] array9 = array3[2].Split(new char[]
+                        string[] rotacaoAposAbre = campos[2].Split(new char[]
                         {
                             '('
                         });
-                        string[] array10 = array9[1].Split(new char[]
+                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(new char[]
                         {
                             ')'
                         });
-                        string[] array11 = array10[0].Split(new char[]
+                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(new char[]
                         {
                             ','
                         });
 
-                        float x2 = float.Parse(array11[0]);
-                        float y2 = float.Parse(array11[1]);
-                        float z2 = float.Parse(array11[2]);
-                        float w2 = float.Parse(array11[3]);
+                        float x2 = float.Parse(rotacaoEixos[0]);
+                        float y2 = float.Parse(rotacaoEixos[1]);
+                        float z2 = float.Parse(rotacaoEixos[2]);
+                        float w2 = float.Parse(rotacaoEixos[3]);
                         
                         this.jogador2.GetComponent<PlayerPosicao>().pPosition.rotation = new Quaternion(x2, y2, z2, w2);
                     }
@@ -240,14 +240,14 @@ public class MP_Mundo : MonoBehaviour
                         // uses that time for the end screen. Player 2's own quit sends
                         // "GameOver;True" instead: true means player 1 is the winner.
                         bool vencedor1;
-                        if (bool.TryParse(array3[1], out vencedor1))
+                        if (bool.TryParse(campos[1], out vencedor1))
                         {
                             PontuacaoControle.gameover = true;
                             Estatico.vencedor = vencedor1;
                         }
                         else
                         {
-                            Estatico.tempo = float.Parse(array3[1]);
+                            Estatico.tempo = float.Parse(campos[1]);
                         }
                         Estatico.gameOver();
                     }
@@ -266,61 +266,61 @@ public class MP_Mundo : MonoBehaviour
                 }
                 if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
                 {
-                    string[] array12 = MP_Mundo.result.Split(new char[]
+                    string[] campos = MP_Mundo.result.Split(new char[]
                     {
                         ';'
                     });
-                    if (array12[0] != "GameOver")
+                    if (campos[0] != "GameOver")
                     {
-                        this.jogador1.GetComponent<Animador_MP>().animacaoChave = int.Parse(array12[0]);
-                        this.jogador1.GetComponent<Animador_MP>().correndo = bool.Parse(array12[3]);
-                        this.jogador1.GetComponent<Animador_MP>().especial = bool.Parse(array12[4]);
-                        string[] array14 = array12[1].Split(new char[]
+                        this.jogador1.GetComponent<Animador_MP>().animacaoChave = int.Parse(campos[0]);
+                        this.jogador1.GetComponent<Animador_MP>().correndo = bool.Parse(campos[3]);
+                        this.jogador1.GetComponent<Animador_MP>().especial = bool.Parse(campos[4]);
+                        string[] posicaoAposAbre = campos[1].Split(new char[]
                         {
                             '('
                         });
-                        string[] array15 = array14[1].Split(new char[]
+                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(new char[]
                         {
                             ')'
                         });
-                        string[] array16 = array15[0].Split(new char[]
+                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(new char[]
                         {
                             ','
                         });
                         
-                        float x3 = float.Parse(array16[0]);
-                        float y3 = float.Parse(array16[1]);
-                        float z3 = float.Parse(array16[2]);
+                        float x = float.Parse(posicaoEixos[0]);
+                        float y = float.Parse(posicaoEixos[1]);
+                        float z = float.Parse(posicaoEixos[2]);
                         
-                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x3, y3, z3);
+                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x, y, z);
                         
-                        string[] array18 = array12[2].Split(new char[]
+                        string[] rotacaoAposAbre = campos[2].Split(new char[]
                         {
                             '('
                         });
-                        string[] array19 = array18[1].Split(new char[]
+                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(new char[]
                         {
                             ')'
                         });
-                        string[] array20 = array19[0].Split(new char[]
+                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(new char[]
                         {
                             ','
                         });
                        
-                        float x4 = float.Parse(array20[0]);
-                        float y4 = float.Parse(array20[1]);
-                        float z4 = float.Parse(array20[2]);
-                        float w4 = float.Parse(array20[3]);
+                        float x2 = float.Parse(rotacaoEixos[0]);
+                        float y2 = float.Parse(rotacaoEixos[1]);
+                        float z2 = float.Parse(rotacaoEixos[2]);
+                        float w2 = float.Parse(rotacaoEixos[3]);
                         
-                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.rotation = new Quaternion(x4, y4, z4, w4);
+                        this.jogador1.GetComponent<PlayerPosicao>().pPosition.rotation = new Quaternion(x2, y2, z2, w2);
                     }
                     else
                     {
                         // In a GameOver from player 1, true means player 1 is the winner, so
                         // player 2 records a loss. MenuInterno sends false when player 1 quits.
                         PontuacaoControle.gameover = true;
-                        bool flag = bool.Parse(array12[1]);
-                        if (flag)
+                        bool vencedor1 = bool.Parse(campos[1]);
+                        if (vencedor1)
                         {
                             Estatico.vencedor = false;
                         }
@@ -347,9 +347,9 @@ public class MP_Mundo : MonoBehaviour
             Estatico.guiSkin.label.fontSize = Screen.width / 12;
 
             // The float countdown is truncated for display, so 4.9 shows as 4.
-            int num = (int)this.tempoIniciar;
-            num = Mathf.Clamp(num, 0, 6);
-            GUI.Label(new Rect(0, 0, Screen.width, Screen.height), num.ToString());
+            int segundos = (int)this.tempoIniciar;
+            segundos = Mathf.Clamp(segundos, 0, 6);
+            GUI.Label(new Rect(0, 0, Screen.width, Screen.height), segundos.ToString());
         }
 	}
 }

@@ -268,8 +268,8 @@ public class MenuInicial : MonoBehaviour
                 // button is not drawn for that event.
                 if (Input.GetKeyDown(KeyCode.Escape) || GUILayout.Button("Back", GUILayout.Width(width / 1.5f), GUILayout.Height(width / 1.5f / 3)))
                 {
-                    GameObject[] salacrac = GetComponent<EscolherModelo>().modelos;
-                    foreach (GameObject mn in salacrac)
+                    GameObject[] modelos = GetComponent<EscolherModelo>().modelos;
+                    foreach (GameObject mn in modelos)
                     {
                         mn.GetComponent<Renderer>().enabled = false;
                     }
@@ -400,8 +400,8 @@ public class MenuInicial : MonoBehaviour
 
                 if (Input.GetKeyDown(KeyCode.Escape) || GUILayout.Button("Back", GUILayout.Width(width / 1.5f), GUILayout.Height(width / 1.5f / 3)))
                 {
-                    GameObject[] lalala = GetComponent<EscolherModelo>().modelos2;
-                    foreach (GameObject mn in lalala)
+                    GameObject[] modelos = GetComponent<EscolherModelo>().modelos2;
+                    foreach (GameObject mn in modelos)
                     {
                         mn.GetComponent<Renderer>().enabled = false;
                     }
@@ -492,19 +492,19 @@ public class MenuInicial : MonoBehaviour
 
                 // The version tag entry is skipped. It resets the counter, which is only ever
                 // incremented here.
-                foreach (string var in mapas)
+                foreach (string mapa in mapas)
                 {
-                    if (var != "Mapas_V0.1")
+                    if (mapa != "Mapas_V0.1")
                     {
-                        string[] str = var.Split(',');
+                        string[] campos = mapa.Split(',');
                         // The third field picks the stars texture and the first field picks the
                         // map photo. Both are used straight as array indexes, so map 8 needs at
                         // least 9 photos and the star count must stay inside estrelas.
-                        int u = int.Parse(str[2]);
-                        int a = int.Parse(str[0]);
+                        int indiceEstrelas = int.Parse(campos[2]);
+                        int numeroMapa = int.Parse(campos[0]);
                         // Map 1 is always playable. The others need the premium unlock or "true"
                         // in their saved open field.
-                        if (int.Parse(str[0]) == 1)
+                        if (numeroMapa == 1)
                         {
                             GUI.enabled = true;
                         }
@@ -516,19 +516,19 @@ public class MenuInicial : MonoBehaviour
                             }
                             else
                             {
-                                GUI.enabled = bool.Parse(str[1]);
+                                GUI.enabled = bool.Parse(campos[1]);
                             }
                         }
 
-                        guiCena.button.normal.background = estrelas[u];
-                        guiCena.button.hover.background = estrelas[u];
-                        guiCena.button.active.background = estrelas[u];
-                        guiCena.button.focused.background = estrelas[u];
+                        guiCena.button.normal.background = estrelas[indiceEstrelas];
+                        guiCena.button.hover.background = estrelas[indiceEstrelas];
+                        guiCena.button.active.background = estrelas[indiceEstrelas];
+                        guiCena.button.focused.background = estrelas[indiceEstrelas];
 
-                        guiCena.box.normal.background = mapasFoto[a];
-                        guiCena.box.hover.background = mapasFoto[a];
-                        guiCena.box.active.background = mapasFoto[a];
-                        guiCena.box.focused.background = mapasFoto[a];
+                        guiCena.box.normal.background = mapasFoto[numeroMapa];
+                        guiCena.box.hover.background = mapasFoto[numeroMapa];
+                        guiCena.box.active.background = mapasFoto[numeroMapa];
+                        guiCena.box.focused.background = mapasFoto[numeroMapa];
 
                         GUILayout.BeginHorizontal("Box");
 
@@ -540,7 +540,7 @@ public class MenuInicial : MonoBehaviour
 
                             // In the demo build every map except map 1 opens the store page
                             // instead of loading.
-                            if (demoVersion && int.Parse(str[0]) != 1)
+                            if (demoVersion && numeroMapa != 1)
                             {
                                 Application.OpenURL("market://details?id=com.FenvoRa.Raccon");
                             }
@@ -548,7 +548,7 @@ public class MenuInicial : MonoBehaviour
                             {
                                 GetComponent<EscolherModelo>().escolher(this.indiceModelo, this.indiceTextura);
 
-                                MenuInicial.mapaIndice = int.Parse(str[0]);
+                                MenuInicial.mapaIndice = numeroMapa;
 
                                 this.menuIndex = 2;
 

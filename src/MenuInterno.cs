@@ -83,12 +83,12 @@ public class MenuInterno : MonoBehaviour
 				// receiver reads it as whether the sender won, so quitting concedes the match.
 				if (Estatico.multiplayer)
 				{
-					bool value = true;
+					bool vencedor1 = true;
 					if (Estatico.jogador == 1)
 					{
-						value = false;
+						vencedor1 = false;
                     }
-                    GoogleNetwork.NetworkManager.singleton.SendNetworkMessage("GameOver;" + value, true);
+                    GoogleNetwork.NetworkManager.singleton.SendNetworkMessage("GameOver;" + vencedor1, true);
                 }
 				Estatico.gameOver();
 			}

@@ -25,9 +25,9 @@ public class Navegar : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Vector3.Distance(base.transform.position, this.pDestino.position);
+		float distancia = Vector3.Distance(base.transform.position, this.pDestino.position);
 		// A new destination is drawn once the agent is within 2 units of the current one.
-		if (num < 2f || this.sortear)
+		if (distancia < 2f || this.sortear)
 		{
 			this.Sortear();
 		}

@@ -29,12 +29,12 @@ public class NetworkMenu : MonoBehaviour
 	private void Start()
 	{
 		NetworkListener.cena = 0;
-		float num = (float)(Screen.height / 10);
-		float num2 = (float)(Screen.width / 3);
-		this.posiBotao1 = new Rect((float)(Screen.width / 8) + num2 * 1.5f, (float)Screen.height / 2.75f, num2, num * 1.5f);
-		this.posiBotao2 = new Rect((float)(Screen.width / 8) + num2 * 1.5f, (float)Screen.height / 2.75f + num * 1.5f, num2, num);
-		this.posiBotao3 = new Rect((float)(Screen.width / 8) + num2 * 1.5f, (float)Screen.height / 2.75f + num * 2.5f, num2, num);
-		this.posiBotao4 = new Rect((float)(Screen.width / 8) + num2 * 1.5f, (float)Screen.height / 2.75f + num * 3.5f, num2, num);
+		float altura = (float)(Screen.height / 10);
+		float largura = (float)(Screen.width / 3);
+		this.posiBotao1 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f, largura, altura * 1.5f);
+		this.posiBotao2 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 1.5f, largura, altura);
+		this.posiBotao3 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 2.5f, largura, altura);
+		this.posiBotao4 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 3.5f, largura, altura);
 		// Disabled until MapaEscolhido turns it on, so Update and OnGUI do nothing before a map is
 		// chosen.
 		base.enabled = false;
@@ -115,18 +115,18 @@ public class NetworkMenu : MonoBehaviour
 		{
 			if (NetworkMenu.Result != string.Empty)
 			{
-				string[] array = NetworkMenu.Result.Split(new char[]
+				string[] partes = NetworkMenu.Result.Split(new char[]
 				{
 					';'
 				});
-				if (array[0] == "Ok")
+				if (partes[0] == "Ok")
 				{
 					NetworkMenu.Result = string.Empty;
 					base.GetComponent<MenuInicial>().menuIndex = 21;
                 }
                 // A demo joiner forces map 1 on the host and raises the notice that MenuInterno
                 // shows.
-                if (array[0] == "Demo")
+                if (partes[0] == "Demo")
                 {
                     NetworkMenu.Result = string.Empty;
                     MenuInicial.mapaIndice = 1;
@@ -143,11 +143,11 @@ public class NetworkMenu : MonoBehaviour
 		{
 			if (NetworkMenu.Result != string.Empty)
 			{
-				string[] array2 = NetworkMenu.Result.Split(new char[]
+				string[] partes = NetworkMenu.Result.Split(new char[]
 				{
 					';'
 				});
-				if (array2[0] == "Ok")
+				if (partes[0] == "Ok")
 				{
 					if (base.GetComponent<MenuInicial>().demoVersion)
 					{
@@ -158,7 +158,7 @@ public class NetworkMenu : MonoBehaviour
 					else
 					{
 						// The joiner takes the map index from the host's "Ok;n" message.
-						MenuInicial.mapaIndice = int.Parse(array2[1]);
+						MenuInicial.mapaIndice = int.Parse(partes[1]);
 						NetworkManager.singleton.SendNetworkMessage("Ok;" + MenuInicial.mapaIndice, true);
 						base.GetComponent<MenuInicial>().menuIndex = 22;
 					}
