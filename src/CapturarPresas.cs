@@ -47,7 +47,7 @@ public class CapturarPresas : MonoBehaviour {
                     controle.GetComponent<GanharPonto>().ligado = true;
                     controle.GetComponent<GanharPonto>().pontos = pontosPorCaptura;
 
-                    Destroy(this.gameObject.gameObject);
+                    Destroy(this.gameObject);
 				}
 				else
 				{

@@ -48,10 +48,10 @@ public class ErvaDosGatos : MonoBehaviour {
 	void Alterado(){
 		if (estadoAtual == (int)estados.entorpecendo || estadoAtual == (int)estados.alucinado) {
 			if (potencia > 60) {
-				luzVermelha.GetComponent<Light> ().intensity = Mathf.Lerp (luzVermelha.GetComponent<Light> ().intensity, potencia, (float)smooth * Time.deltaTime);
+				luzVermelha.GetComponent<Light> ().intensity = Mathf.Lerp (luzVermelha.GetComponent<Light> ().intensity, potencia, smooth * Time.deltaTime);
 			}
 		}else{
-			luzVermelha.GetComponent<Light> ().intensity = Mathf.Lerp (luzVermelha.GetComponent<Light> ().intensity, 0, (float)smooth * Time.deltaTime);
+			luzVermelha.GetComponent<Light> ().intensity = Mathf.Lerp (luzVermelha.GetComponent<Light> ().intensity, 0, smooth * Time.deltaTime);
 		}
 	}
 	void OnTriggerStay(Collider colisor){

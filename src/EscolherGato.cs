@@ -17,7 +17,7 @@ public class EscolherGato : MonoBehaviour {
 		// single-player; in multiplayer they wait for MontarPlayers.
 		if(gameObject.name != "Player"){
 			if(!Estatico.multiplayer){
-				Destroy(gameObject.gameObject);
+				Destroy(gameObject);
 				Debug.Log ("Multiplayer desabilitado, Prefab Player conectado destruido");
 			}
 		}else{

@@ -21,8 +21,8 @@ public class IA_Borboleta : MonoBehaviour {
         vel = 1.0f;
 		estadoChave = (int)estado.ativa;
 		// Every point is equally likely.
-		float chave = Random.Range(0, pontosDest.Length);
-		pontoDest = pontosDest[(int)chave];		
+		int chave = Random.Range(0, pontosDest.Length);
+		pontoDest = pontosDest[chave];		
 	}
 	
 	// Update is called once per frame
@@ -51,8 +51,8 @@ public class IA_Borboleta : MonoBehaviour {
 	private void Despreocupado(){
 		if(estadoChave == (int)estado.parada){
 			if(tempo <= 0){
-				float chave = Random.Range(0, pontosDest.Length);
-				pontoDest = pontosDest[(int)chave];
+				int chave = Random.Range(0, pontosDest.Length);
+				pontoDest = pontosDest[chave];
 				estadoChave = (int)estado.ativa;
 			}else{
 				tempo -= 1 * Time.deltaTime;
@@ -64,8 +64,7 @@ public class IA_Borboleta : MonoBehaviour {
 			// Arrival radius is 0.5 units; the pause is 0 to 10 seconds.
 			if(distanciaPosicao < 0.5f){
 				pontoDest = null;
-				float tempoDest = Random.value * 10f;
-				tempo = tempoDest;
+				tempo = Random.value * 10f;
 				estadoChave = (int)estado.parada;
 			}
 		}
@@ -79,7 +78,7 @@ public class IA_Borboleta : MonoBehaviour {
         if (distanciaPosicao < 0.5f)
         {
             // Requires ninho to be set; a null nest throws on the distance check above.
-            Destroy(gameObject.gameObject);
+            Destroy(gameObject);
         }
     }
     

@@ -33,8 +33,8 @@ public class IA_Presas : MonoBehaviour {
             vel = 1.0f;
             estadoChave = (int)estado.Andando;
             // Every point is equally likely.
-            float chave = Random.Range(0, pontosDest.Length);
-            pontoDest = pontosDest[(int)chave];
+            int chave = Random.Range(0, pontosDest.Length);
+            pontoDest = pontosDest[chave];
             gato = GameObject.FindGameObjectWithTag("Gato").transform;
             controlePlayer = GameObject.FindGameObjectWithTag("Controle");
         }		
@@ -68,8 +68,8 @@ public class IA_Presas : MonoBehaviour {
             {
                 vel = 1.0f;
                 estadoChave = (int)estado.Andando;
-                float chave = Random.Range(0, pontosDest.Length);
-                pontoDest = pontosDest[(int)chave];
+                int chave = Random.Range(0, pontosDest.Length);
+                pontoDest = pontosDest[chave];
                 gato = GameObject.FindGameObjectWithTag("Gato").transform;
                 controlePlayer = GameObject.FindGameObjectWithTag("Controle");
                 esperandoSync = false;
@@ -114,7 +114,7 @@ public class IA_Presas : MonoBehaviour {
 
     private void DistanciaJogador()
     {
-        float distanciaPosicao = Vector3.Distance(transform.position, gato.transform.position);
+        float distanciaPosicao = Vector3.Distance(transform.position, gato.position);
         if (distanciaPosicao < distanciaFulga)
         {
             // Capture radius 0.35; flight radius comes from distanciaFulga.
@@ -125,11 +125,11 @@ public class IA_Presas : MonoBehaviour {
                 controlePlayer.GetComponent<GanharPonto>().ligado = true;
                 controlePlayer.GetComponent<GanharPonto>().pontos = pontosPorCaptura;
                 // Destroy is deferred, so the flight checks below still run this frame.
-                Destroy(gameObject.gameObject);
+                Destroy(gameObject);
             }
-            bool pontoVisao = Physics.Linecast(transform.position, gato.transform.position);
+            bool pontoVisao = Physics.Linecast(transform.position, gato.position);
 
-            Vector3 posicaoJogadorAlvo = gato.transform.position - transform.position;
+            Vector3 posicaoJogadorAlvo = gato.position - transform.position;
             Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
             // Prey only flees if the cat is within 60 degrees of its facing, not in the special
@@ -144,7 +144,7 @@ public class IA_Presas : MonoBehaviour {
     private void ModCooperativeDistJogadores()
     {
         //Jogador 1
-        float distanciaPosicao = Vector3.Distance(transform.position, gato.transform.position);
+        float distanciaPosicao = Vector3.Distance(transform.position, gato.position);
         if (distanciaPosicao < distanciaFulga)
         {
             if (distanciaPosicao <= 0.35)
@@ -153,11 +153,11 @@ public class IA_Presas : MonoBehaviour {
                 Estatico.presas++;
                 controlePlayer.GetComponent<GanharPonto>().ligado = true;
                 controlePlayer.GetComponent<GanharPonto>().pontos = pontosPorCaptura;
-                Destroy(gameObject.gameObject);
+                Destroy(gameObject);
             }
-            bool pontoVisao = Physics.Linecast(transform.position, gato.transform.position);
+            bool pontoVisao = Physics.Linecast(transform.position, gato.position);
 
-            Vector3 posicaoJogadorAlvo = gato.transform.position - transform.position;
+            Vector3 posicaoJogadorAlvo = gato.position - transform.position;
             Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
             if (angRotacao < 60.0f && !controlePlayer.GetComponent<controleMovimento>().especial && !pontoVisao)
@@ -166,7 +166,7 @@ public class IA_Presas : MonoBehaviour {
             }
         }
         //Jogador 2
-        float distanciaPosicao2 = Vector3.Distance(transform.position, gato2.transform.position);
+        float distanciaPosicao2 = Vector3.Distance(transform.position, gato2.position);
         if (distanciaPosicao2 < distanciaFulga)
         {
             if (distanciaPosicao2 <= 0.35)
@@ -177,11 +177,11 @@ public class IA_Presas : MonoBehaviour {
                 // player's controller.
                 controlePlayer.GetComponent<GanharPonto>().ligado = true;
                 controlePlayer.GetComponent<GanharPonto>().pontos = pontosPorCaptura;
-                Destroy(gameObject.gameObject);
+                Destroy(gameObject);
             }
-            bool pontoVisao2 = Physics.Linecast(transform.position, gato2.transform.position);
+            bool pontoVisao2 = Physics.Linecast(transform.position, gato2.position);
 
-            Vector3 posicaoJogadorAlvo = gato2.transform.position - transform.position;
+            Vector3 posicaoJogadorAlvo = gato2.position - transform.position;
             Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
             float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
             if (angRotacao < 60.0f && !controlePlayer2.GetComponent<Animador_MP>().especial && !pontoVisao2)
@@ -195,8 +195,8 @@ public class IA_Presas : MonoBehaviour {
 	private void Despreocupado(){
 		if(estadoChave == (int)estado.parado){
 			if(tempo <= 0){
-				float chave = Random.Range(0, pontosDest.Length);
-				pontoDest = pontosDest[(int)chave];
+				int chave = Random.Range(0, pontosDest.Length);
+				pontoDest = pontosDest[chave];
 				estadoChave = (int)estado.Andando;
 			}else{
 				tempo -= 1 * Time.deltaTime;
@@ -209,8 +209,7 @@ public class IA_Presas : MonoBehaviour {
 			if(distanciaPosicao < 0.5f){
 				pontoDest = null;
                 // Pause length is 0 to tempoMaxPorPonto seconds.
-                float tempoDest = Random.value * tempoMaxPorPonto;
-				tempo = tempoDest;
+                tempo = Random.value * tempoMaxPorPonto;
 				estadoChave = (int)estado.parado;
 			}
 		}
@@ -223,7 +222,7 @@ public class IA_Presas : MonoBehaviour {
         float distanciaPosicao = Vector3.Distance(transform.position, pontoDest.position);
         if (distanciaPosicao < 0.5f)
         {
-            Destroy(gameObject.gameObject);
+            Destroy(gameObject);
         }
     }
 }

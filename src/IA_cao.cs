@@ -37,7 +37,7 @@ public class IA_cao : MonoBehaviour {
 		// In duel mode the dog removes itself; Destroy takes effect at end of frame, so the rest
 		// of Start still runs.
 		if(Estatico.modDuel){
-			Destroy(transform.gameObject);
+			Destroy(gameObject);
 		}
 		distanciaAtaque = 10f;
 		// Every parent's children are kept, each parent's own transform included.
@@ -48,10 +48,10 @@ public class IA_cao : MonoBehaviour {
 		foreach (Transform objeto in pDestinos)
         {
 			if(objeto.gameObject.name == "Tijela"){
-				tijelaComida = objeto.transform;
+				tijelaComida = objeto;
 			}
 			if(objeto.gameObject.name == "Casinha"){
-				casinha = objeto.transform;
+				casinha = objeto;
 			}
 		}
         animador = GetComponent<Animator>();
@@ -60,9 +60,8 @@ public class IA_cao : MonoBehaviour {
         tempoUltimoSono = 180;
 		agent = GetComponent<NavMeshAgent>();
 		agent.speed = 0.7f;
-		float chave = Random.Range(0, pDestinos.Length);
-		int valorChave = (int)chave;
-		pDestino = pDestinos[valorChave].transform;
+		int chave = Random.Range(0, pDestinos.Length);
+		pDestino = pDestinos[chave];
 		multiplayer = Estatico.multiplayer;
 		estadoIndice = (int)estado.patrulhando;
 		sortearCaminho = true;
@@ -119,9 +118,7 @@ public class IA_cao : MonoBehaviour {
 		descancoChave = 0;
 		// Picks 0 to 3 (dormindo, comendo, patrulhando, descançando); atacando is only entered
 		// from DistanciaJogadores.
-		float sorteio = Random.Range(0, 4);
-		int indice = (int)sorteio;
-		estadoIndice = indice;
+		estadoIndice = Random.Range(0, 4);
 
 	}
 
@@ -190,10 +187,9 @@ public class IA_cao : MonoBehaviour {
 		if(!agent.hasPath){
 			if(patrulhaPontos > 0){
 				patrulhaPontos--;
-				float chave = Random.Range(0, pDestinos.Length);
+				int chave = Random.Range(0, pDestinos.Length);
 				sortearCaminho = false;
-				int indice = (int)chave;
-				pDestino = pDestinos[indice].transform;
+				pDestino = pDestinos[chave];
 
 			}else{
 				SortearEstado();
@@ -251,7 +247,7 @@ public class IA_cao : MonoBehaviour {
 				}
                 // Linecast returns true when anything blocks the line, so an attack needs a clear
                 // line of sight.
-                bool pontoVisao = Physics.Linecast(transform.position, jogadorAtacado.transform.position);
+                bool pontoVisao = Physics.Linecast(transform.position, jogadorAtacado.position);
 				
 				Vector3 posicaoJogadorAlvo = jogadorAtacado.position - transform.position;
 				Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
@@ -296,15 +292,14 @@ public class IA_cao : MonoBehaviour {
 				Quaternion rotacao = Quaternion.LookRotation(posicaoJogadorAlvo);
 				float angRotacao = Quaternion.Angle(transform.rotation, rotacao);
 			
-				float distJogadorRobo = distanciaAtaque;
 				// Single player uses a narrower 75 degree cone than the 90 degrees of two-player
 				// mode.
-				if(angRotacao < 75.0f && distRobo < distJogadorRobo){
+				if(angRotacao < 75.0f && distRobo < distanciaAtaque){
 					jogadorNaFrente = true;				
 				}else if(estadoIndice!=(int)estado.atacando){
 					jogadorNaFrente = false;
 				}
-				if(distRobo < distJogadorRobo && jogadorAtacado.position.y < AlturaEscape && !pontoVisao && jogadorNaFrente && !controladorPlayer.GetComponent<controleMovimento>().especial){
+				if(distRobo < distanciaAtaque && jogadorAtacado.position.y < AlturaEscape && !pontoVisao && jogadorNaFrente && !controladorPlayer.GetComponent<controleMovimento>().especial){
 						if(distRobo < 1 && Estatico.vidas <= 0){
 							Estatico.gameOver();
 						}

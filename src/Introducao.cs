@@ -66,7 +66,7 @@ public class Introducao : MonoBehaviour
         if(parte == 2)
         {
             GetComponent<MenuInicial>().enabled = true;
-            Destroy(video.gameObject);
+            Destroy(video);
             autor.GetComponent<GUITexture>().color = corAutor;
             titulo.transform.localScale = Vector3.Lerp(titulo.transform.localScale, tamanhoTitulo, 4f * Time.deltaTime);
             // Lerp approaches 0.5 asymptotically; exact equality may take many frames, so the

@@ -72,18 +72,13 @@ public class MP_Mundo : MonoBehaviour
 				{
 					if (MP_Mundo.result == string.Empty)
 					{
-						int indiceModelo = Estatico.indiceModelo;
-                        int indiceTexturas = Estatico.indiceTexturas;
-                        NetworkManager.singleton.SendNetworkMessage(indiceModelo.ToString() + ";" + indiceTexturas.ToString(), true);
+                        NetworkManager.singleton.SendNetworkMessage(Estatico.indiceModelo + ";" + Estatico.indiceTexturas, true);
                         Debug.Log("Mensagem enviada (Indice e Modelo)");
 					}
 					else
 					{
                         Debug.Log("Mensagem recebida");
-                        string[] indices = MP_Mundo.result.Split(new char[]
-						{
-							';'
-						});
+                        string[] indices = MP_Mundo.result.Split(';');
                         Debug.Log("Organizando e enviando dados para script montar player");
                         this.jogador2.GetComponent<EscolherGato>().MontarPlayers(int.Parse(indices[0]), int.Parse(indices[1]));
                         // Cleared so the pair is not read later as player 2's state message.
@@ -98,15 +93,10 @@ public class MP_Mundo : MonoBehaviour
 				if (Estatico.jogador == 2 & MP_Mundo.result != string.Empty)
 				{
 					Debug.Log("Mensagem recebida");
-					string[] indices = MP_Mundo.result.Split(new char[]
-					{
-						';'
-					});
+					string[] indices = MP_Mundo.result.Split(';');
                     Debug.Log("Organizando e enviando dados para script montar player");
-					((EscolherGato)this.jogador1.GetComponent(typeof(EscolherGato))).MontarPlayers(int.Parse(indices[0]), int.Parse(indices[1]));
-					int indiceModelo2 = Estatico.indiceModelo;
-					int indiceTexturas2 = Estatico.indiceTexturas;
-					NetworkManager.singleton.SendNetworkMessage(indiceModelo2.ToString() + ";" + indiceTexturas2.ToString(), true);
+					this.jogador1.GetComponent<EscolherGato>().MontarPlayers(int.Parse(indices[0]), int.Parse(indices[1]));
+					NetworkManager.singleton.SendNetworkMessage(Estatico.indiceModelo + ";" + Estatico.indiceTexturas, true);
                     Debug.Log("Mensagem enviada (Indice e Modelo)");
 					this.iniciados = true;
 					// Cleared so the next non-empty result is taken as player 1's "montado" reply
@@ -183,28 +173,16 @@ public class MP_Mundo : MonoBehaviour
                 // follow the field layout parsed below.
                 if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
                 {
-                    string[] campos = MP_Mundo.result.Split(new char[]
-                    {
-                        ';'
-                    });
+                    string[] campos = MP_Mundo.result.Split(';');
                     if (campos[0] != "GameOver")
                     {
                         this.jogador2.GetComponent<Animador_MP>().animacaoChave = int.Parse(campos[0]);
                         this.jogador2.GetComponent<Animador_MP>().correndo = bool.Parse(campos[3]);
                         // Vector3.ToString gives "(x, y, z)", so the text between the brackets is
                         // split on commas, for example "(1.0, 2.0, 3.0)" becomes 1, 2, 3.
-                        string[] posicaoAposAbre = campos[1].Split(new char[]
-                        {
-                            '('
-                        });
-                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(new char[]
-                        {
-                            ')'
-                        });
-                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(new char[]
-                        {
-                            ','
-                        });
+                        string[] posicaoAposAbre = campos[1].Split('(');
+                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(')');
+                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(',');
 
                         float x = float.Parse(posicaoEixos[0]);
                         float y = float.Parse(posicaoEixos[1]);
@@ -214,18 +192,9 @@ public class MP_Mundo : MonoBehaviour
                         
                         // Quaternion.ToString gives "(x, y, z, w)", so this part carries four
                         // components.
-                        string[] rotacaoAposAbre = campos[2].Split(new char[]
-                        {
-                            '('
-                        });
-                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(new char[]
-                        {
-                            ')'
-                        });
-                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(new char[]
-                        {
-                            ','
-                        });
+                        string[] rotacaoAposAbre = campos[2].Split('(');
+                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(')');
+                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(',');
 
                         float x2 = float.Parse(rotacaoEixos[0]);
                         float y2 = float.Parse(rotacaoEixos[1]);
@@ -266,27 +235,15 @@ public class MP_Mundo : MonoBehaviour
                 }
                 if (MP_Mundo.result != string.Empty && MP_Mundo.result != "ok")
                 {
-                    string[] campos = MP_Mundo.result.Split(new char[]
-                    {
-                        ';'
-                    });
+                    string[] campos = MP_Mundo.result.Split(';');
                     if (campos[0] != "GameOver")
                     {
                         this.jogador1.GetComponent<Animador_MP>().animacaoChave = int.Parse(campos[0]);
                         this.jogador1.GetComponent<Animador_MP>().correndo = bool.Parse(campos[3]);
                         this.jogador1.GetComponent<Animador_MP>().especial = bool.Parse(campos[4]);
-                        string[] posicaoAposAbre = campos[1].Split(new char[]
-                        {
-                            '('
-                        });
-                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(new char[]
-                        {
-                            ')'
-                        });
-                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(new char[]
-                        {
-                            ','
-                        });
+                        string[] posicaoAposAbre = campos[1].Split('(');
+                        string[] posicaoEntreParenteses = posicaoAposAbre[1].Split(')');
+                        string[] posicaoEixos = posicaoEntreParenteses[0].Split(',');
                         
                         float x = float.Parse(posicaoEixos[0]);
                         float y = float.Parse(posicaoEixos[1]);
@@ -294,18 +251,9 @@ public class MP_Mundo : MonoBehaviour
                         
                         this.jogador1.GetComponent<PlayerPosicao>().pPosition.position = new Vector3(x, y, z);
                         
-                        string[] rotacaoAposAbre = campos[2].Split(new char[]
-                        {
-                            '('
-                        });
-                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(new char[]
-                        {
-                            ')'
-                        });
-                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(new char[]
-                        {
-                            ','
-                        });
+                        string[] rotacaoAposAbre = campos[2].Split('(');
+                        string[] rotacaoEntreParenteses = rotacaoAposAbre[1].Split(')');
+                        string[] rotacaoEixos = rotacaoEntreParenteses[0].Split(',');
                        
                         float x2 = float.Parse(rotacaoEixos[0]);
                         float y2 = float.Parse(rotacaoEixos[1]);

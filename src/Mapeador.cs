@@ -15,7 +15,7 @@ public class Mapeador : MonoBehaviour {
             if (Estatico.multiplayer)
             {
                 // Dogs are removed in multiplayer.
-                Destroy(cachorros.gameObject);
+                Destroy(cachorros);
             }
         }
         if (Estatico.jogador == 2)

@@ -25,10 +25,9 @@ public class MenuInterno : MonoBehaviour
         {
             tutorial = true;
         }
-        // Integer division happens before the cast, so fractions are dropped: a 1080-pixel-tall
-        // screen gives 108.
-        this.altura = (float)(Screen.height / 10);
-		this.largura = (float)(Screen.width / 4);
+        // Integer division drops the fractions: a 1080-pixel-tall screen gives 108.
+        this.altura = Screen.height / 10;
+		this.largura = Screen.width / 4;
 
         Estatico.publicidade.RequestInterstitial();
 
@@ -52,7 +51,7 @@ public class MenuInterno : MonoBehaviour
         Estatico.guiSkin.label.fontSize = Screen.width / 22;
 
 		// MENU toggles the quit confirmation, so a second press closes it.
-		if (GUI.Button(new Rect((float)(Screen.width - 10 - Screen.width / 6), 0f, (float)(Screen.width / 6), (float)(Screen.width / 12)), "MENU"))
+		if (GUI.Button(new Rect(Screen.width - 10 - Screen.width / 6, 0f, Screen.width / 6, Screen.width / 12), "MENU"))
 		{
 			if (this.finalizar)
 			{
@@ -65,19 +64,16 @@ public class MenuInterno : MonoBehaviour
 		}
 		if (this.finalizar)
 		{
-			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - Screen.width / 4), (float)(Screen.height / 3), (float)(Screen.width / 2), (float)(Screen.height / 3 + Screen.width / 8)), string.Empty);
-			GUILayout.BeginVertical("Box", new GUILayoutOption[0]);
-			GUILayout.Space((float)(Screen.height / 25));
+			GUILayout.BeginArea(new Rect(Screen.width / 2 - Screen.width / 4, Screen.height / 3, Screen.width / 2, Screen.height / 3 + Screen.width / 8), string.Empty);
+			GUILayout.BeginVertical("Box");
+			GUILayout.Space(Screen.height / 25);
 			Estatico.guiSkin.label.fontSize = Screen.width / 15;
             Estatico.guiSkin.button.fontSize = Screen.width / 15;
-			GUILayout.Label("You are quit for menu?", new GUILayoutOption[0]);
-			GUILayout.Space((float)(Screen.height / 25));
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			GUILayout.Space((float)5);
-			if (GUILayout.Button("Yes!", new GUILayoutOption[]
-			{
-				GUILayout.Height((float)(Screen.width / 8))
-			}))
+			GUILayout.Label("You are quit for menu?");
+			GUILayout.Space(Screen.height / 25);
+			GUILayout.BeginHorizontal();
+			GUILayout.Space(5);
+			if (GUILayout.Button("Yes!", GUILayout.Height(Screen.width / 8)))
 			{
 				// The GameOver message carries true only when the player quitting is player 2; the
 				// receiver reads it as whether the sender won, so quitting concedes the match.
@@ -92,17 +88,14 @@ public class MenuInterno : MonoBehaviour
                 }
 				Estatico.gameOver();
 			}
-			GUILayout.Space((float)5);
-			if (GUILayout.Button("No!", new GUILayoutOption[]
-			{
-				GUILayout.Height((float)(Screen.width / 8))
-			}))
+			GUILayout.Space(5);
+			if (GUILayout.Button("No!", GUILayout.Height(Screen.width / 8)))
 			{
 				this.finalizar = false;
 			}
-			GUILayout.Space((float)5);
+			GUILayout.Space(5);
 			GUILayout.EndHorizontal();
-			GUILayout.Space((float)(Screen.height / 30));
+			GUILayout.Space(Screen.height / 30);
 			GUILayout.EndVertical();
 			GUILayout.EndArea();
 		}
@@ -114,31 +107,28 @@ public class MenuInterno : MonoBehaviour
 
             scrollPosition = GUILayout.BeginScrollView(scrollPosition, "scrollview");
 
-            GUILayout.Space((float)(Screen.height / 15));
+            GUILayout.Space(Screen.height / 15);
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float)(Screen.width / 10));
+            GUILayout.Space(Screen.width / 10);
 
             Estatico.guiSkin.label.fontSize = Screen.width / 20;
             GUILayout.Label("You are play against a player with the Demo version of the game, so it can only play the first map.");
 
-            GUILayout.Space((float)(Screen.width / 10));
+            GUILayout.Space(Screen.width / 10);
             GUILayout.EndHorizontal();
 
             GUILayout.EndScrollView();
 
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float)(Screen.width / 7));
-            if (GUILayout.Button("Ok", new GUILayoutOption[]
-            {
-                GUILayout.Height((float)(Screen.height / 8))
-            }))
+            GUILayout.Space(Screen.width / 7);
+            if (GUILayout.Button("Ok", GUILayout.Height(Screen.height / 8)))
             {
                 Estatico.playerDemoConectado = false;
             }
-            GUILayout.Space((float)(Screen.width / 7));
+            GUILayout.Space(Screen.width / 7);
             GUILayout.EndHorizontal();
 
-            GUILayout.Space((float)(Screen.height / 20));
+            GUILayout.Space(Screen.height / 20);
             GUILayout.EndVertical();
             GUILayout.EndArea();
         }
@@ -161,31 +151,28 @@ public class MenuInterno : MonoBehaviour
 
             scrollPosition = GUILayout.BeginScrollView(scrollPosition, "scrollview");
 
-            GUILayout.Space((float)(Screen.height / 15));
+            GUILayout.Space(Screen.height / 15);
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float)(Screen.width / 10));
+            GUILayout.Space(Screen.width / 10);
 
             Estatico.guiSkin.label.fontSize = Screen.width / 20;
             GUILayout.Label("Find food scraps, rats and insects!" + "\n" + "Beware of the dogs!");
 
-            GUILayout.Space((float)(Screen.width / 10));
+            GUILayout.Space(Screen.width / 10);
             GUILayout.EndHorizontal();
 
             GUILayout.EndScrollView();
 
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float)(Screen.width / 7));
-            if (GUILayout.Button("Ok", new GUILayoutOption[]
-            {
-                GUILayout.Height((float)(Screen.height / 8))
-            }))
+            GUILayout.Space(Screen.width / 7);
+            if (GUILayout.Button("Ok", GUILayout.Height(Screen.height / 8)))
             {
                 tutorial = false;
             }
-            GUILayout.Space((float)(Screen.width / 7));
+            GUILayout.Space(Screen.width / 7);
             GUILayout.EndHorizontal();
 
-            GUILayout.Space((float)(Screen.height / 20));
+            GUILayout.Space(Screen.height / 20);
             GUILayout.EndVertical();
             GUILayout.EndArea();
         }

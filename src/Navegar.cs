@@ -37,9 +37,8 @@ public class Navegar : MonoBehaviour
 	private void Sortear()
 	{
 		// An index from 0 to Length - 1. An empty "pDest" tag set fails here.
-		float num = UnityEngine.Random.Range(0, this.pDestinoDentro.Length);
+		int index = UnityEngine.Random.Range(0, this.pDestinoDentro.Length);
 		this.sortear = false;
-		int index = (int)num;
 		this.pDestino = this.pDestinoDentro[index].transform;
 	}
 }

@@ -47,8 +47,7 @@ public class NetworkListener : MonoBehaviour
 		if (success)
 		{
 			Estatico.conectado = true;
-			bool isHost = NetworkManager.IsHost;
-			if (isHost)
+			if (NetworkManager.IsHost)
 			{
 				UnityEngine.Object.FindObjectOfType<MenuInicial>().menuIndex = 1;
 			}

@@ -29,12 +29,12 @@ public class NetworkMenu : MonoBehaviour
 	private void Start()
 	{
 		NetworkListener.cena = 0;
-		float altura = (float)(Screen.height / 10);
-		float largura = (float)(Screen.width / 3);
-		this.posiBotao1 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f, largura, altura * 1.5f);
-		this.posiBotao2 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 1.5f, largura, altura);
-		this.posiBotao3 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 2.5f, largura, altura);
-		this.posiBotao4 = new Rect((float)(Screen.width / 8) + largura * 1.5f, (float)Screen.height / 2.75f + altura * 3.5f, largura, altura);
+		float altura = Screen.height / 10;
+		float largura = Screen.width / 3;
+		this.posiBotao1 = new Rect(Screen.width / 8 + largura * 1.5f, Screen.height / 2.75f, largura, altura * 1.5f);
+		this.posiBotao2 = new Rect(Screen.width / 8 + largura * 1.5f, Screen.height / 2.75f + altura * 1.5f, largura, altura);
+		this.posiBotao3 = new Rect(Screen.width / 8 + largura * 1.5f, Screen.height / 2.75f + altura * 2.5f, largura, altura);
+		this.posiBotao4 = new Rect(Screen.width / 8 + largura * 1.5f, Screen.height / 2.75f + altura * 3.5f, largura, altura);
 		// Disabled until MapaEscolhido turns it on, so Update and OnGUI do nothing before a map is
 		// chosen.
 		base.enabled = false;
@@ -68,7 +68,7 @@ public class NetworkMenu : MonoBehaviour
 	{
 		GUI.skin = Estatico.guiSkin;
 		GUI.enabled = false;
-		GUI.TextField(new Rect(0f, (float)(Screen.height / 10 * 9), (float)Screen.width, (float)(Screen.height / 10)), NetworkMenu.dialogo);
+		GUI.TextField(new Rect(0f, Screen.height / 10 * 9, Screen.width, Screen.height / 10), NetworkMenu.dialogo);
 		GUI.enabled = true;
 		if (this.menuChave == 1)
 		{
@@ -115,10 +115,7 @@ public class NetworkMenu : MonoBehaviour
 		{
 			if (NetworkMenu.Result != string.Empty)
 			{
-				string[] partes = NetworkMenu.Result.Split(new char[]
-				{
-					';'
-				});
+				string[] partes = NetworkMenu.Result.Split(';');
 				if (partes[0] == "Ok")
 				{
 					NetworkMenu.Result = string.Empty;
@@ -143,10 +140,7 @@ public class NetworkMenu : MonoBehaviour
 		{
 			if (NetworkMenu.Result != string.Empty)
 			{
-				string[] partes = NetworkMenu.Result.Split(new char[]
-				{
-					';'
-				});
+				string[] partes = NetworkMenu.Result.Split(';');
 				if (partes[0] == "Ok")
 				{
 					if (base.GetComponent<MenuInicial>().demoVersion)

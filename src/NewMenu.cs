@@ -64,11 +64,9 @@ public class NewMenu : MonoBehaviour
 	private void changeActivePanel(GameObject panelToActivate, params GameObject[] panelsToDeactivate)
 	{
 		panelToActivate.SetActive(true);
-		GameObject[] array = panelsToDeactivate;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject panel in panelsToDeactivate)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(false);
+			panel.SetActive(false);
 		}
 	}
 

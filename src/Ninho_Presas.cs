@@ -30,7 +30,7 @@ public class Ninho_Presas : MonoBehaviour
 		// Start still runs first.
 		if (Estatico.jogador == 2)
 		{
-			UnityEngine.Object.Destroy(base.transform.gameObject);
+			UnityEngine.Object.Destroy(base.gameObject);
 		}
 		// Any tempoMaximo below 1 is replaced by 90 s. The spawn delay is drawn uniformly from [0,
 		// tempoMaximo).
@@ -52,8 +52,8 @@ public class Ninho_Presas : MonoBehaviour
 		}
 		if (this.tempo >= this.sorteio)
 		{
-			this.presa = (UnityEngine.Object.Instantiate(this.presaModelo) as GameObject);
-			this.presa.GetComponent<IA_Presas>().ninho = base.transform.transform;
+			this.presa = UnityEngine.Object.Instantiate(this.presaModelo) as GameObject;
+			this.presa.GetComponent<IA_Presas>().ninho = base.transform;
 			if (this.presa.GetComponent<Controle_Renderes>())
 			{
 				this.presa.GetComponent<Controle_Renderes>().area = this.area;
@@ -77,35 +77,31 @@ public class Ninho_Presas : MonoBehaviour
 			// GetComponentsInChildren includes the nest's own Transform. Two passes are used: the
 			// first counts the "Ponto" children to size the array, the second fills it in order.
 			Transform[] componentsInChildren = base.gameObject.GetComponentsInChildren<Transform>();
-			int num = 0;
-			Transform[] array = componentsInChildren;
-			for (int i = 0; i < array.Length; i++)
+			int quantidadePontos = 0;
+			foreach (Transform filho in componentsInChildren)
 			{
-				Transform transform = array[i];
-				if (transform.name == "Ponto")
+				if (filho.name == "Ponto")
 				{
-					num++;
+					quantidadePontos++;
 				}
 			}
-			Transform[] array2 = new Transform[num];
-			Transform[] array3 = componentsInChildren;
-			for (int j = 0; j < array3.Length; j++)
+			Transform[] pontos = new Transform[quantidadePontos];
+			foreach (Transform filho in componentsInChildren)
 			{
-				Transform transform2 = array3[j];
-				if (transform2.name == "Ponto")
+				if (filho.name == "Ponto")
 				{
-					// indexFilhos matches j because both start at 0 and step together; both
-					// counters are reset after spawning.
-					array2[this.indexPontos] = componentsInChildren[this.indexFilhos];
+					// indexFilhos is the loop's place in componentsInChildren, so it picks this
+					// same child; both counters are reset after spawning.
+					pontos[this.indexPontos] = componentsInChildren[this.indexFilhos];
 					this.indexPontos++;
 				}
 				this.indexFilhos++;
 			}
-			this.presa.GetComponent<IA_Presas>().pontosDest = array2;
+			this.presa.GetComponent<IA_Presas>().pontosDest = pontos;
 			this.presa.transform.position = base.transform.position;
 			// The prey is parented only after the "Ponto" search, so it is not counted among the
 			// nest's children.
-			this.presa.transform.parent = base.transform.transform;
+			this.presa.transform.parent = base.transform;
 			this.sorteio = UnityEngine.Random.value * this.tempoMaximo;
 			this.tempo = 0f;
 			this.indexPontos = 0;

@@ -88,7 +88,7 @@ public class controleMovimento : MonoBehaviour {
 				}
 				moveDirection = Vector3.zero;
 				if (rotForce != 0) {
-					rotForce = Mathf.Lerp (rotForce, 0, (float)smooth * Time.deltaTime);
+					rotForce = Mathf.Lerp (rotForce, 0, smooth * Time.deltaTime);
 				}
 				// Any joystick tilt starts walking, and y at or above 0.5 runs. The backward check
 				// below overrides this for y < 0.
@@ -114,10 +114,10 @@ public class controleMovimento : MonoBehaviour {
 				// Forward speed is y * 2 * speed. For example, y = 0.5 gives 2 units/s.
 				moveDirection [2] = joystickPosicao.position.y * 2;
 				rotForce = joystickPosicao.position.x;
-				moveDirection = pPosition.transform.TransformDirection (moveDirection);
+				moveDirection = pPosition.TransformDirection (moveDirection);
 				moveDirection *= speed;
 				// The turn rate is x * 120 degrees per second.
-				pPosition.transform.Rotate (0, rotForce * rotVel * Time.deltaTime, 0);
+				pPosition.Rotate (0, rotForce * rotVel * Time.deltaTime, 0);
 				// The boost shows its material and multiplies moveDirection by speed a second
 				// time, so full tilt gives 8 instead of 4.
 				if (especial) {
@@ -204,18 +204,18 @@ public class controleMovimento : MonoBehaviour {
 			moveDirection [2] = -1;
 		}
 		if (estado == 4) {
-			rotForce = Mathf.Lerp (rotForce, 1, (float)smooth * Time.deltaTime);
+			rotForce = Mathf.Lerp (rotForce, 1, smooth * Time.deltaTime);
 		}
 		if (estado == 5) {
-			rotForce = Mathf.Lerp (rotForce, -1, (float)smooth * Time.deltaTime);
+			rotForce = Mathf.Lerp (rotForce, -1, smooth * Time.deltaTime);
 		}
 		if (estado == 6) {
 			moveDirection [2] = 1;
-			rotForce = Mathf.Lerp (rotForce, 1.5f, (float)smooth * Time.deltaTime);
+			rotForce = Mathf.Lerp (rotForce, 1.5f, smooth * Time.deltaTime);
 		}
 		if (estado == 7) {
 			moveDirection [2] = 1;
-			rotForce = Mathf.Lerp (rotForce, -1.5f, (float)smooth * Time.deltaTime);
+			rotForce = Mathf.Lerp (rotForce, -1.5f, smooth * Time.deltaTime);
 		}
 	}
 	/// <summary>
