@@ -118,7 +118,7 @@ public class IA_cao : MonoBehaviour {
 		descancoChave = 0;
 		// Picks 0 to 3 (dormindo, comendo, patrulhando, descançando); atacando is only entered
 		// from DistanciaJogadores.
-		estadoIndice = Random.Range(0, 4);
+		estadoIndice = Random.Range(0, (int)estado.atacando);
 
 	}
 

@@ -72,17 +72,17 @@ public class Introducao : MonoBehaviour
             // Lerp approaches 0.5 asymptotically; exact equality may take many frames, so the
             // title scale test is the other exit.
             corAutor[3] = Mathf.Lerp(corAutor[3], corNormal[3], 4 * Time.deltaTime);
-            if (corAutor[3] == 0.5f || titulo.transform.localScale == new Vector3(1f, 0.5f, 1f))
+            if (corAutor[3] == corNormal[3] || titulo.transform.localScale == tamanhoTitulo)
             {
                 parte = 3;
             }
-            titulo.GetComponent<GUITexture>().color = new Vector4(0.5f, 0.5f, 0.5f, 0.5f);
+            titulo.GetComponent<GUITexture>().color = corNormal;
         }
         if(parte == 3)
         {
             gameObject.GetComponent<MenuInicial>().enabled = true;
-            titulo.transform.localScale = new Vector3(1f, 0.5f, 1f);
-            autor.GetComponent<GUITexture>().color = new Vector4(0.5f, 0.5f, 0.5f, 0.5f);
+            titulo.transform.localScale = tamanhoTitulo;
+            autor.GetComponent<GUITexture>().color = corNormal;
             // Removes only this component; MenuInicial stays enabled.
             Destroy(GetComponent<Introducao>());
         }

@@ -50,7 +50,7 @@ public class controleMovimento : MonoBehaviour {
 	void Start () {	
 //player
 		estado = 1;
-		animacaoChave = 6;
+		animacaoChave = (int)animacaoEstado.parado;
 		// Each button is a square with sides of Screen.height / 7, set 10 px from the right edge.
 		// For example, a height of 1080 gives 154 px sides. The run button sits one button height
 		// plus 20 px above the jump button.
@@ -78,13 +78,13 @@ public class controleMovimento : MonoBehaviour {
 				// does not linger.
 				if (estado == 8){
 					estado = 1;
-					animacaoChave = 6;
+					animacaoChave = (int)animacaoEstado.parado;
 					if (anim != null) {
 						anim.SetInteger("AnimacaoChave", animacaoChave);
 					}
 				}else{
 					estado = 1;
-					animacaoChave = 6;
+					animacaoChave = (int)animacaoEstado.parado;
 				}
 				moveDirection = Vector3.zero;
 				if (rotForce != 0) {
@@ -93,7 +93,7 @@ public class controleMovimento : MonoBehaviour {
 				// Any joystick tilt starts walking, and y at or above 0.5 runs. The backward check
 				// below overrides this for y < 0.
 				if (joystickPosicao.position.y > 0 || joystickPosicao.position.x != 0) {
-					animacaoChave = 0;
+					animacaoChave = (int)animacaoEstado.andando;
 					estado = 2;
 					if (joystickPosicao.position.y < 0.5){
 						correndo = false;
@@ -102,12 +102,12 @@ public class controleMovimento : MonoBehaviour {
 					}
 				}
 				if (joystickPosicao.position.y < 0) {
-					animacaoChave = 1;
+					animacaoChave = (int)animacaoEstado.andandoTras;
 					estado = 3;
 				}
 				if (joystickPosicao.position.y == 0) {
 					if (joystickPosicao.position.x == 0) {
-						animacaoChave = 6;
+						animacaoChave = (int)animacaoEstado.parado;
 						estado = 1;					
 					}
 				}
