@@ -72,7 +72,7 @@ public class GameOver : MonoBehaviour {
 
 			
 			
-			string[] mapas = mapasSplit[Estatico.mapaIndice].Split(',');
+			string[] mapaAtual = mapasSplit[Estatico.mapaIndice].Split(',');
 
 			
 
@@ -80,7 +80,7 @@ public class GameOver : MonoBehaviour {
 			{
 				
 				// Stored stars are only ever raised, never lowered.
-				if(int.Parse(mapas[2]) < estralaIndice)
+				if(int.Parse(mapaAtual[2]) < estralaIndice)
 				{
 					mapasSplit[Estatico.mapaIndice] = Estatico.mapaIndice + ",true," + estralaIndice;
 				}
@@ -89,9 +89,9 @@ public class GameOver : MonoBehaviour {
 				// Any star unlocks the next map with 0 stars. The last map has no next entry.
 				if(Estatico.mapaIndice + 1 < mapasSplit.Length)
 				{
-					string[] mapas2 = mapasSplit[Estatico.mapaIndice + 1].Split(',');
+					string[] mapaSeguinte = mapasSplit[Estatico.mapaIndice + 1].Split(',');
 					
-					if(mapas2[1] == "false")
+					if(mapaSeguinte[1] == "false")
 					{
 						
 						mapasSplit[Estatico.mapaIndice + 1] = (Estatico.mapaIndice + 1) + ",true,0";
