@@ -111,7 +111,7 @@ public static class Partida
 		Partida.Mais("stick " + Numero(x) + " " + (Math.Abs(angulo) < 25f ? "0.6" : "0.05"));
 	}
 
-	/// <summary>Hunts the prey with boosts until the round ends or the time runs out.</summary>
+	/// <summary>Hunts the prey with boosts until the round ends or the time runs out; at real time while the other player is in the room.</summary>
 	public static void Cacar(float segundos)
 	{
 		for (int quadro = 0; quadro < segundos * 30 && Engine.ActiveSceneName.StartsWith("Mapa") && !PontuacaoControle.gameover; quadro++)
@@ -119,6 +119,7 @@ public static class Partida
 			IA_Presas presa = Partida.Achar<IA_Presas>();
 			if (presa != null && !Movimento().especial) Partida.Mais("key A");
 			else Guiar(presa == null ? new Vector3(0f, 0f, 3f) : presa.transform.position);
+			if (GooglePlayGames.PlayGamesPlatform.Instance.RealTime.IsRoomConnected()) System.Threading.Thread.Sleep(33);
 		}
 	}
 }
