@@ -127,13 +127,18 @@ public static class Partida
 /// <summary>The other player: a second process of the start, on the same room port, fed typed commands.</summary>
 public sealed class OutroJogador : IDisposable
 {
-	private static int porta = 47300 + Environment.ProcessId % 500 * 20;
 	private readonly System.Diagnostics.Process processo;
 	private readonly System.Text.StringBuilder saida = new System.Text.StringBuilder();
 	private bool fechado;
 
-	/// <summary>A fresh room port for this process and the other.</summary>
-	public static void NovaSala() { Environment.SetEnvironmentVariable("ROOM_PORT", (++porta).ToString()); }
+	/// <summary>A fresh room port for this process and the other: one that the system has free now, so no earlier run's closing links hold it.</summary>
+	public static void NovaSala()
+	{
+		var livre = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		livre.Start();
+		Environment.SetEnvironmentVariable("ROOM_PORT", ((System.Net.IPEndPoint)livre.LocalEndpoint).Port.ToString());
+		livre.Stop();
+	}
 
 	public OutroJogador(params string[] comandos)
 	{
